@@ -1,0 +1,16 @@
+using ElnoDex.Model;
+
+
+namespace ElnoDex
+{
+	public class JamSerifSelectRogic : ISerifSelectRogic
+	{
+		public Serif.ConditionType Correct()
+		{
+			// The line for completing the full chain replaces the usual correct line.
+			var modeManager = JamModeManager.GetInstance ();
+
+			return modeManager.currentChain == modeManager.maxChain ? Serif.ConditionType.gameAlmostClear : Serif.ConditionType.correct;
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class RequiredJamPointTextView : MonoBehaviour
+{
+	public void UpdateText(int point)
+	{
+		// Throws if the child "JamPointText" or its Text is missing.
+		Text component = ((Component)base.transform.FindChild("JamPointText")).GetComponent<Text>();
+		component.text = point.ToString();
+	}
+}
