@@ -182,7 +182,7 @@ namespace ElnoDex
             var limitSeconds = puzzleStatus.Spec.limit_second;
             // Resumes from the saved elapsed time, or from 0 seconds when there is no saved
             // condition.
-            var seconds = puzzleStatus.Condition().map(c => c.elapsed_seconds).getOrElse(0.0f);
+            var seconds = puzzleStatus.Condition().map<float>(c => c.elapsed_seconds).getOrElse(0.0f);
             TimeDisplayManager.GetInstance().SwitchStrategy(true, transform, new Vector3(-680.0f, 500.0f, 0.0f), limitSeconds, seconds);
         }
 

@@ -85,7 +85,7 @@ namespace ElnoDex
 
             SetupButtonImage(_sampleButtonImage, _sampleButton, "btn_sample" + _stageId.ToString());
 
-            SerifManager.GetInstance().SetUp(GetInputStateManager(), GetComponent<ISerifDisplayManager>(), new JamSerifSelectRogic(), _characterImage, _character.GetSerifs());
+            SerifManager.GetInstance().SetUp(GetInputStateManager(), GetComponent<ISerifDisplayManager>(), new NormalSerifSelectRogic(), _characterImage, _character.GetSerifs());
             SerifManager.GetInstance().GameStart();
 
             // false selects the relaxed-mode sound-effect player.
@@ -131,7 +131,7 @@ namespace ElnoDex
         {
             TimeDisplayManager.GetInstance().Init();
             var limitSeconds = puzzleStatus.Spec.limit_second;
-            var seconds = puzzleStatus.Condition().map(c => c.elapsed_seconds).getOrElse(0.0f);
+            var seconds = puzzleStatus.Condition().map<float>(c => c.elapsed_seconds).getOrElse(0.0f);
             TimeDisplayManager.GetInstance().SwitchStrategy(false, transform, new Vector3(230.0f, 500.0f, 0.0f), limitSeconds, seconds);
         }
 

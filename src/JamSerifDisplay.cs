@@ -189,6 +189,7 @@ namespace ElnoDex
 		/// </summary>
 		public void MoveToAndScaleDown(Vector2 targetPos, Vector2 targetScale)
 		{
+			float scalar;
 			// 動きプロパティ初期化
 			{
 				_targetPos = targetPos;
@@ -198,7 +199,7 @@ namespace ElnoDex
 				_moveDirection = v.normalized;
 
 				// 最低移動速度の指定（ベクトルの長さで指定しておく）
-				float scalar = v.magnitude;
+				scalar = v.magnitude;
 
 				// ちょっと長めのサイズにする
 				_minScalarDelta = scalar / 200f;

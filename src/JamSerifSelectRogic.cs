@@ -10,7 +10,7 @@ namespace ElnoDex
 			// The line for completing the full chain replaces the usual correct line.
 			var modeManager = JamModeManager.GetInstance ();
 
-			return modeManager.currentChain == modeManager.maxChain ? Serif.ConditionType.gameAlmostClear : Serif.ConditionType.correct;
+			return modeManager.currentChain == modeManager.maxChain ? Serif.ConditionType.maxChain : Serif.ConditionType.correct;
 		}
 	}
 }

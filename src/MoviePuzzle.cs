@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DG.Tweening;
 using Libs;
 using ElnoDex.Factory;
 using ElnoDex.Service;
-using ElnoDex.Presentation;
 using ElnoDex.Repository;
 using ElnoDex.Repository.SaveData;
 using ElnoDex.Model;

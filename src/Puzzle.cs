@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using Libs;
 using ElnoDex.Factory;
 using ElnoDex.Service;
-using ElnoDex.Presentation;
 using ElnoDex.Repository;
 using ElnoDex.Repository.SaveData;
 using ElnoDex.Model;
 using ElnoDex.Model.SaveData;
-using ElnoDex.Service.Save;
 
 namespace ElnoDex {
 	/// <summary>

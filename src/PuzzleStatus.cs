@@ -6,7 +6,6 @@ using ElnoDex.Model.SaveData;
 using ElnoDex.Repository;
 using ElnoDex.Repository.SaveData;
 using ElnoDex.Service;
-using ElnoDex.Service.Save;
 using ElnoDex.Model;
 
 namespace ElnoDex {

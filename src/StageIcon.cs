@@ -2,16 +2,13 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using UniRx;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using ElnoDex.Repository;
 using ElnoDex.Model;
-using ElnoDex.Presentation;
-using ElnoDex.Util;
 using ElnoDex.Repository.SaveData;
 using ElnoDex.Model.SaveData;
-using ColorMomoConsts = Consts;
+using ColorMomoConsts = ElnoDex.Consts;
 using Libs;
 using ExtentionMethods;
 

@@ -33,7 +33,7 @@ namespace ElnoDex.Repository
             return "PieceLocation";
         }
 
-        public PieceLocation Find(MaskSpec maskSpec, Piece piece)
+        public PieceLocation Find(MaskSpec maskSpec, Model.Mask.Piece piece)
         {
             // Divides piece.g by the mask texture size to get a 0–1 position. The float cast stops
             // integer division: (256,128) on a 1024×512 texture gives (0.25,0.25).

@@ -1,7 +1,6 @@
 using ElnoDex.Model;
 using UnityEngine;
 using Libs;
-using Libs.Repository;
 using ElnoDex.Repository;
 
 namespace ElnoDex.Repository

@@ -42,10 +42,10 @@ namespace ElnoDex.Model.Master
         /// <summary>
         /// Returns empty when no prerequisite entry has this id.
         /// </summary>
-        public Libs.Option<AchievementPrerequisite> Find(int achievementId)
+        public global::Libs.Option<AchievementPrerequisite> Find(int achievementId)
         {
             var prerequisites = achievementPrerequisites.FirstOrDefault(a => a.id == achievementId);
-            return prerequisites != null ? Libs.Option.some(prerequisites) : Libs.Option.empty<AchievementPrerequisite>();
+            return prerequisites != null ? global::Libs.Option.some(prerequisites) : global::Libs.Option.empty<AchievementPrerequisite>();
         }
     }
 
@@ -70,12 +70,12 @@ namespace ElnoDex.Model.Master
             achievements = list.ToArray();
         }
 
-        public Libs.Option<Achievement> Find(int achievementId)
+        public global::Libs.Option<Achievement> Find(int achievementId)
         {
             // A null slot also matches, so a gap in the array makes Find return some(null) instead
             // of empty.
             var achievement = achievements.FirstOrDefault(a => (a == null || a.id == achievementId));
-            return achievement != null ? Libs.Option.some<Achievement>(achievement) : Libs.Option.empty<Achievement>();
+            return achievement != null ? global::Libs.Option.some<Achievement>(achievement) : global::Libs.Option.empty<Achievement>();
         }
 
         public List<Achievement> All()
