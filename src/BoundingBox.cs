@@ -1,4 +1,4 @@
-using ElnoDex.ExtentionMethods;
+using ExtentionMethods;
 using Libs;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using System.Linq;
-using ElnoDex.ExtentionMethods;
+using ExtentionMethods;
 using ElnoDex.Model;
 using ElnoDex.Model.SaveData;
 using ElnoDex.Repository.SaveData;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ElnoDex.ExtentionMethods;
+using ExtentionMethods;
 using ElnoDex.Repository;
 
 namespace ElnoDex

@@ -3,7 +3,7 @@ using System.Linq;
 using ElnoDex.Model;
 using UnityEngine;
 
-using ElnoDex.ExtentionMethods;
+using ExtentionMethods;
 
 namespace ElnoDex.Repository
 {

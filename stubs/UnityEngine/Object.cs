@@ -393,6 +393,7 @@ namespace UnityEngine
                 var copy = (Component)Activator.CreateInstance(c.GetType(), true);
                 copy.owner = go;
                 go.components.Add(copy);
+                EngineLoop.Attached(copy);
                 map[c] = copy;
             }
             foreach (Transform child in source)
