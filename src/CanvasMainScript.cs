@@ -369,6 +369,7 @@ namespace ElnoDex
             {
                 return;
             }
+            ActivateCanvas(subelementCanvases[MAIN_TYPE.QUIT].gameObject);
         }
 
         private void ExecuteChangeCanvas()

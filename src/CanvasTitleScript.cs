@@ -4,13 +4,10 @@ namespace ElnoDex
 {
     /// <summary>
     /// Title screen. A click on the auto-save notice, by its button or by AutoSavePanel, goes on to
-    /// the main menu.
+    /// the main menu; input is off from then on until the change is done.
     /// </summary>
     internal class CanvasTitleScript : BaseCanvasScript
     {
-        // Both ways may fire for one click, so the change starts only once.
-        private bool _isChanging;
-
         void Start()
         {
             CanvasManager.GetInstance().Register(CanvasManager.CANVAS_TYPE.TITLE, this);
@@ -37,11 +34,6 @@ namespace ElnoDex
 
         void GotoMainCanvas()
         {
-            if (_isChanging)
-            {
-                return;
-            }
-            _isChanging = true;
             CanvasManager.GetInstance().ChangeCanvas(CanvasManager.CANVAS_TYPE.MAIN, new ChangeCanvasData(
                 ChangeCanvasEffect.Type.WhiteOutScroll
             ));

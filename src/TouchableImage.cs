@@ -17,7 +17,7 @@ namespace ElnoDex
         IPointerDownHandler,
         IPointerClickHandler
     {
-        private Option<ITouchableImageEvent> _eventHandler;
+        private Option<ITouchableImageEvent> _eventHandler = Option.empty<ITouchableImageEvent>();
 
         public void OnPointerEnter(PointerEventData eventData)
         {

@@ -20,6 +20,7 @@ static class Program
         script.AddComponent<SerifManager>();
         script.AddComponent<ScreenManager>();
         script.AddComponent<SoundManager>();
+        script.AddComponent<MouseCursorManager>();
         script.AddComponent<GameStarter>();
 
         var eventSystem = new GameObject("EventSystem");

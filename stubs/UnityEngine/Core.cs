@@ -99,6 +99,12 @@ namespace UnityEngine
             Screen.height = height;
             fullScreen = fullscreen;
         }
+
+        /// <summary>Back to the monitor's size in a window, for a fresh run.</summary>
+        internal static void Reset()
+        {
+            SetResolution(1920, 1080, false);
+        }
     }
 
     public enum SystemLanguage
@@ -115,8 +121,11 @@ namespace UnityEngine
         {
             get
             {
-                return Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")
+                var path = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")
                     ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity-stand-in");
+                // Unity's folder always exists.
+                Directory.CreateDirectory(path);
+                return path;
             }
         }
 

@@ -34,7 +34,7 @@ namespace UnityEngine
             public Coroutine handle;
         }
 
-        /// <summary>Destroys every object and forgets the host's assets, input, time and log.</summary>
+        /// <summary>Destroys every object and forgets the host's assets, input, time, step, screen and log.</summary>
         public static void Reset()
         {
             foreach (var go in objects.ToList())
@@ -47,10 +47,12 @@ namespace UnityEngine
             Resources.Clear();
             Input.Clear();
             Time.Reset();
+            Screen.Reset();
             Debug.messages.Clear();
             Steamworks.SteamFriends.storeRequests.Clear();
             quitRequested = false;
             suspended = 0;
+            step = 1f / 60f;
         }
 
         /// <summary>Runs frames until Application.Quit, until() or maxFrames; gives the frames run.</summary>

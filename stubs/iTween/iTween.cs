@@ -13,11 +13,13 @@ public class iTween : MonoBehaviour
     private Vector3 startPosition;
     private Vector3 endPosition;
     private bool isMove;
+    private bool began;
 
     public static void ValueTo(GameObject target, Hashtable args)
     {
         var tween = target.AddComponent<iTween>();
-        tween.args = args;
+        // A copy, as iTween keeps its own: callers may reuse and change the table.
+        tween.args = (Hashtable)args.Clone();
         tween.from = System.Convert.ToSingle(args["from"]);
         tween.to = System.Convert.ToSingle(args["to"]);
     }
@@ -25,7 +27,7 @@ public class iTween : MonoBehaviour
     public static void MoveTo(GameObject target, Hashtable args)
     {
         var tween = target.AddComponent<iTween>();
-        tween.args = args;
+        tween.args = (Hashtable)args.Clone();
         tween.isMove = true;
     }
 
@@ -57,8 +59,9 @@ public class iTween : MonoBehaviour
         float delay = Number("delay", 0f);
         if (elapsed < delay)
             return;
-        if (isMove && elapsed - Time.deltaTime < delay)
+        if (isMove && !began)
         {
+            began = true;
             startPosition = position;
             endPosition = new Vector3(Number("x", startPosition.x), Number("y", startPosition.y), Number("z", startPosition.z));
         }

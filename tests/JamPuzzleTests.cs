@@ -1,0 +1,144 @@
+using System.IO;
+using System.Linq;
+using ElnoDex.Dialog;
+using ElnoDex.Model.SaveData;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using CanvasType = ElnoDex.CanvasManager.CANVAS_TYPE;
+
+namespace ElnoDex.Tests
+{
+    /// <summary>J5 a jam puzzle, its clear screen with the score dialog (J9), and the chain rules.</summary>
+    public class JamPuzzleTests : PuzzleScene
+    {
+        private static readonly int[] ChainPoints = { 10, 20, 30, 40, 60, 70, 80, 90, 100, 130 };
+
+        private static IInputStateManager Input()
+        {
+            return Shown("CanvasPuzzleJam").GetComponent<JamModeInputStateManager>();
+        }
+
+        private static string ScoreText()
+        {
+            return Shown("CanvasPuzzleJam").GetComponentInChildren<PuzzleScoreDisplay>().GetComponent<Text>().text;
+        }
+
+        private static string ChainText()
+        {
+            var chain = Shown("CanvasPuzzleJam").GetComponentInChildren<ChainDisplay>();
+            return string.Concat(chain.GetComponentsInChildren<Image>().Select(i => i.sprite.texture.name.Last()));
+        }
+
+        [Fact]
+        public void PlayingAJamPuzzle_ChainsScoresAndClearsWithTheTimeBonus()
+        {
+            // Whole seconds a frame keep the clock on whole seconds.
+            EngineLoop.step = 1f;
+            Open(CanvasType.PUZZLE_JAM, PuzzleData(1, 4));
+            Frames(1);
+            // Some pieces start fixed, and the piece handed over lies next to one of them.
+            var fixedIds = PieceManager.GetInstance().correctPosPieceGroups.SelectMany(g => g.ContainingPieceIds).ToList();
+            Assert.NotEmpty(fixedIds);
+            Assert.Contains(Input().operatingGroup.get.pieces[0].spec.links, id => fixedIds.Contains(id));
+            var toPlace = FreeGroups.Count;
+
+            JamPlace(Input(), Solved);
+            Assert.Equal("000010", ScoreText());
+            Assert.Equal("1", ChainText());
+            JamPlace(Input(), Solved + new Vector3(100, 0, 0));
+            Assert.Equal("000010", ScoreText());
+            Assert.Equal("0", ChainText());
+
+            while (FreeGroups.Count > 0)
+                JamPlace(Input(), Solved);
+            RunUntil(() => Showing(CanvasType.CLEAR));
+
+            // A new chain for the rest, then 10 points a second left.
+            var record = SaveFile<PuzzleRecords>("PuzzleRecords").records.Single();
+            Assert.Equal(10 + ChainPoints.Take(toPlace - 1).Sum() + 10 * (120 - record.clear_seconds), record.score);
+            var settings = SaveFile<UserData>("Settings");
+            Assert.Equal(record.score, settings.jamPoint);
+            Assert.Equal(1, settings.playJamCount);
+            Assert.True(new Stage(2).IsPlayable());
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void TimeUp_ShowsTheGameOverAndScoreDialogs_ThenRestarts()
+        {
+            Open(CanvasType.PUZZLE_JAM, PuzzleData(1, 4));
+            Frames(1);
+            JamPlace(Input(), Solved);
+            RunUntil(() => Shown("GameOverDialog") != null, 130 * 60);
+            var dialog = Shown("GameOverDialog");
+            var restart = dialog.transform.FindChild("ButtonSet/ButtonRestart").gameObject;
+            Assert.False(restart.activeSelf);
+
+            RunUntil(() => restart.activeSelf);
+            var score = dialog.GetComponentInChildren<ScoreDialog>().transform;
+            Assert.Equal("10", score.FindChild("scoreText").GetComponent<Text>().text);
+            Assert.Equal("10", score.FindChild("highScoreText").GetComponent<Text>().text);
+
+            // The button's click event, wired in the prefab.
+            dialog.GetComponent<GameOverDialog>().OnClickRestartButton();
+            Settle();
+            Frames(1);
+            Assert.Equal("000000", ScoreText());
+            Assert.False(Input().operatingGroup.isEmpty);
+            Assert.Null(Shown("GameOverDialog"));
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void FinishingAJamRound_ShowsThePictureAndTheScoreDialog_ThenRestarts()
+        {
+            // A saved round with one piece left, held by the player.
+            var last = new PieceGroupCondition { piece_ids = new[] { 9 }, x = 1700, y = 0 };
+            File.WriteAllText(Path.Combine(saveFolder, "Puzzle4"), JsonUtility.ToJson(new PuzzleCondition
+            {
+                puzzle_spec_id = 4, elapsed_seconds = 10, chain = 2, score = 30, charcterId = 1,
+                fixed_piece_ids = Enumerable.Range(1, 8).ToArray(), free_groups = new[] { last }, during_operation_group = last,
+            }));
+            Open(CanvasType.PUZZLE_JAM, PuzzleData(1, 4, load: true));
+            JamPlace(Input(), Solved);
+            RunUntil(() => Showing(CanvasType.CLEAR));
+
+            var clear = Shown("CanvasClear");
+            Assert.Equal(9, clear.GetComponentsInChildren<Piece>().Length);
+            var restart = clear.transform.FindChild("ButtonRestart").gameObject;
+            Assert.False(restart.activeSelf);
+            RunUntil(() => restart.activeSelf);
+            // 30 for the third of the chain; the clock went on from 10 s, so 109 s were left.
+            var record = SaveFile<PuzzleRecords>("PuzzleRecords").records.Single();
+            Assert.Equal((10, 60 + 1090), (record.clear_seconds, record.score));
+            var dialog = clear.GetComponentInChildren<ScoreDialog>().transform;
+            Assert.Equal("00:00:00", dialog.FindChild("remainingTimeText").GetComponent<Text>().text);
+            Assert.Equal("1150", dialog.FindChild("scoreText").GetComponent<Text>().text);
+            Assert.Equal("1150", dialog.FindChild("highScoreText").GetComponent<Text>().text);
+
+            Click(restart);
+            RunUntil(() => Showing(CanvasType.PUZZLE_JAM));
+            Frames(1);
+            Assert.InRange(FreeGroups.Count, 1, 8);
+            Assert.Equal("000000", ScoreText());
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void Chains_CapAtTen_BreakOnlyWhenRunning_AndSecondsLeftGiveTenPoints()
+        {
+            var jam = new JamPointManager();
+            jam.Init(0);
+            Assert.False(jam.Incorrect());
+            var chain = Enumerable.Range(0, 11).Select(_ => jam.Correct()).ToList();
+            Assert.Equal(ChainPoints.Append(130), chain.Select(c => c.point));
+            Assert.Equal(10, chain.Last().chainCount);
+            Assert.True(jam.Incorrect());
+            Assert.Equal(0, jam.currentChain);
+            jam.Init(3);
+            Assert.Equal(40, jam.Correct().point);
+            Assert.Equal(120, jam.GetTimePoint(12));
+        }
+    }
+}
