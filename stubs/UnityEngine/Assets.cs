@@ -135,13 +135,12 @@ namespace UnityEngine
     {
         public Rect rect { get; private set; }
         public Texture2D texture { get; private set; }
-        public Vector2 pivot { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             if ((object)texture == null)
                 throw new ArgumentNullException("texture");
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = "" };
+            return new Sprite { texture = texture, rect = rect, name = "" };
         }
     }
 
@@ -205,7 +204,6 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value) { properties[name] = value; }
         public int GetInt(string name) { return Get(name, 0); }
         public void SetInt(string name, int value) { properties[name] = value; }
-        public float GetFloat(string name) { return Get(name, 0f); }
         public void SetFloat(string name, float value) { properties[name] = value; }
         public void SetColor(string name, Color value) { properties[name] = value; }
         public void SetTextureOffset(string name, Vector2 value) { properties[name + "_ST_offset"] = value; }

@@ -244,19 +244,9 @@ namespace UnityEngine
             return (float)Math.Round(f, MidpointRounding.ToEven);
         }
 
-        public static float Abs(float f)
-        {
-            return Math.Abs(f);
-        }
-
         public static float Clamp01(float value)
         {
             return Math.Max(0f, Math.Min(1f, value));
-        }
-
-        public static float Lerp(float a, float b, float t)
-        {
-            return a + (b - a) * Clamp01(t);
         }
     }
 
@@ -303,9 +293,5 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone
-        {
-            get { return true; }
-        }
     }
 }

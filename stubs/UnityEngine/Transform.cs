@@ -89,11 +89,6 @@ namespace UnityEngine
             return current;
         }
 
-        public Transform Find(string name)
-        {
-            return FindChild(name);
-        }
-
         public int GetSiblingIndex()
         {
             return Siblings().IndexOf(this);
@@ -104,11 +99,6 @@ namespace UnityEngine
             var siblings = Siblings();
             siblings.Remove(this);
             siblings.Insert(Mathf.Max(0, Mathf.Min(index, siblings.Count)), this);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
         }
 
         private List<Transform> Siblings()

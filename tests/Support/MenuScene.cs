@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -159,21 +158,6 @@ namespace ElnoDex.Tests
             var radio = go.AddComponent<T>();
             Set(radio, "toggleOn", on);
             Set(radio, "toggleOff", off);
-        }
-
-        /// <summary>Sets a serialized field, as the scene would.</summary>
-        internal static void Set(object target, string field, object value)
-        {
-            for (var type = target.GetType(); type != null; type = type.BaseType)
-            {
-                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (info != null)
-                {
-                    info.SetValue(target, value);
-                    return;
-                }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
         }
 
         /// <summary>A part of the main menu by its path, e.g. "Tabs/ToggleGallery".</summary>

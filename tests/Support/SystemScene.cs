@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -33,21 +32,6 @@ namespace ElnoDex.Tests
                 Set(selectable, "_parentGroup", group);
             go.SetActive(true);
             return selectable;
-        }
-
-        /// <summary>Sets a serialized field, as the scene would.</summary>
-        protected static void Set(object target, string field, object value)
-        {
-            for (var type = target.GetType(); type != null; type = type.BaseType)
-            {
-                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (info != null)
-                {
-                    info.SetValue(target, value);
-                    return;
-                }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
         }
 
         /// <summary>Prefab "CanvasPause" with the switch "PauseFullScreenOn" (toggles "ToggleOn", "ToggleOff").</summary>
