@@ -32,7 +32,7 @@ namespace UnityEngine
         private static IEnumerable<FieldInfo> Fields(Type type)
         {
             return type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .Where(f => (f.Attributes & FieldAttributes.NotSerialized) == 0 && !f.IsInitOnly && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null));
+                .Where(f => !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null));
         }
 
         private static Type ElementType(Type type)

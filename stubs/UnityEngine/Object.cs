@@ -406,7 +406,7 @@ namespace UnityEngine
                 bool own = type.Assembly == typeof(Object).Assembly;
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (field.IsInitOnly || (field.Attributes & FieldAttributes.NotSerialized) != 0 || typeof(Events.UnityEventBase).IsAssignableFrom(field.FieldType)
+                    if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute)) || typeof(Events.UnityEventBase).IsAssignableFrom(field.FieldType)
                         || typeof(Delegate).IsAssignableFrom(field.FieldType))
                         continue;
                     if (!own && !field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)
