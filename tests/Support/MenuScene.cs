@@ -121,13 +121,6 @@ namespace ElnoDex.Tests
             return main;
         }
 
-        private static Sprite Art(string texture)
-        {
-            var sprite = Sprite.Create(new Texture2D(4, 4) { name = texture }, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
-            sprite.name = texture;
-            return sprite;
-        }
-
         /// <summary>A piece button with the art whose cleared variants ("...c") are shipped.</summary>
         private static Button PieceButton(GameObject parent, string name)
         {

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using ElnoDex.Dialog;
-using ElnoDex.Repository;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -35,8 +33,8 @@ namespace ElnoDex.Tests
                 Buttons(root, "ButtonBack", "ButtonRestart", "ButtonSelectStage");
                 var radio = Child(root, "PauseFullScreenOn");
                 var script = radio.AddComponent<RadioButtonFullScreenScript>();
-                SetField(script, "toggleOn", Toggle(radio, "ToggleOn"));
-                SetField(script, "toggleOff", Toggle(radio, "ToggleOff"));
+                Set(script, "toggleOn", Toggle(radio, "ToggleOn"));
+                Set(script, "toggleOff", Toggle(radio, "ToggleOff"));
                 root.AddComponent<CanvasPauseScript>();
             });
             Prefab("CanvasClear", root =>
@@ -117,21 +115,10 @@ namespace ElnoDex.Tests
         private static BCToggle Toggle(GameObject parent, string name)
         {
             var go = Child(parent, name);
-            go.AddComponent<Image>().sprite = Sprite("btn_opt_0");
+            go.AddComponent<Image>().sprite = Art("btn_opt_0");
             var toggle = go.AddComponent<BCToggle>();
-            toggle.spriteState = new SpriteState { highlightedSprite = Sprite("btn_opt_1"), pressedSprite = Sprite("btn_opt_2"), disabledSprite = Sprite("btn_opt_1") };
+            toggle.spriteState = new SpriteState { highlightedSprite = Art("btn_opt_1"), pressedSprite = Art("btn_opt_2"), disabledSprite = Art("btn_opt_1") };
             return toggle;
-        }
-
-        private static Sprite Sprite(string textureName)
-        {
-            var texture = (Texture2D)TextureRepository.GetInstance().GetTexture(textureName);
-            return UnityEngine.Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
-        }
-
-        private static void SetField(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }
 
         /// <summary>The initData stage select passes when a piece button starts a puzzle.</summary>

@@ -11,11 +11,6 @@ namespace ElnoDex.Tests
     /// </summary>
     public abstract class SystemScene : GameTest
     {
-        protected static Sprite Art(string texture)
-        {
-            return Sprite.Create(new Texture2D(4, 4) { name = texture }, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
-        }
-
         /// <summary>
         /// A BCButton or BCToggle with the option button art in every state; its Awake runs once it
         /// is set up (under a prefab: in the clone).
