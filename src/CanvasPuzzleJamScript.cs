@@ -438,6 +438,7 @@ namespace ElnoDex
 
         public void PuzzleFinished()
         {
+            TimeDisplayManager.GetInstance().StopCount();
             EventSystemManager.GetInstance().isEventSystemEnabled = false;
             StorePlayJamCount();
 

@@ -3,8 +3,9 @@ using System.Collections.Generic;
 namespace ElnoDex
 {
     /// <summary>
-    /// Title screen. A click on the auto-save notice, by its button or by AutoSavePanel, goes on to
-    /// the main menu; input is off from then on until the change is done.
+    /// Title screen. A click on the auto-save notice, through AutoSavePanel.OnClick and
+    /// ClickAutoSave, goes on to the main menu; input is off from then on until the change is done.
+    /// The title has no buttons of its own.
     /// </summary>
     internal class CanvasTitleScript : BaseCanvasScript
     {
@@ -19,12 +20,6 @@ namespace ElnoDex
 
         public override void onClick(string name)
         {
-            switch (name)
-            {
-                case "AutoSavePanel":
-                    GotoMainCanvas();
-                    break;
-            }
         }
 
         public void ClickAutoSave()

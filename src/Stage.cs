@@ -110,11 +110,11 @@ namespace ElnoDex
         }
 
         /// <summary>
-        /// One of the stage's bgm_ids at random.
+        /// The stage's bgm_ids entry at the track chosen in the options (GameSetting.CurrentBgm).
         /// </summary>
         public int DetermineBGMNo()
         {
-            return _spec.bgm_ids.Sample();
+            return _spec.bgm_ids[GameSettingRepository.GetInstance().Find().CurrentBgm];
         }
 
         public Character RandomCharacter()

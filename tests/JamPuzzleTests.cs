@@ -126,6 +126,27 @@ namespace ElnoDex.Tests
         }
 
         [Fact]
+        public void LastPiecePlacedWithASecondLeft_AddsItsJamPointsOnce_WithoutGameOver()
+        {
+            var last = new PieceGroupCondition { piece_ids = new[] { 9 }, x = 1700, y = 0 };
+            File.WriteAllText(Path.Combine(saveFolder, "Puzzle4"), JsonUtility.ToJson(new PuzzleCondition
+            {
+                puzzle_spec_id = 4, elapsed_seconds = 119, chain = 2, score = 30, charcterId = 1,
+                fixed_piece_ids = Enumerable.Range(1, 8).ToArray(), free_groups = new[] { last }, during_operation_group = last,
+            }));
+            Open(CanvasType.PUZZLE_JAM, PuzzleData(1, 4, load: true));
+            JamPlace(Input(), Solved);
+            RunUntil(() => Showing(CanvasType.CLEAR));
+            // The clear effect outlasts the second that was left.
+            Frames(180);
+
+            Assert.Null(Shown("GameOverDialog"));
+            var record = SaveFile<PuzzleRecords>("PuzzleRecords").records.Single();
+            Assert.Equal(record.score, SaveFile<UserData>("Settings").jamPoint);
+            AssertNoErrors();
+        }
+
+        [Fact]
         public void Chains_CapAtTen_BreakOnlyWhenRunning_AndSecondsLeftGiveTenPoints()
         {
             var jam = new JamPointManager();

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using ElnoDex.Model.SaveData;
+using ElnoDex.Repository;
 using ElnoDex.Repository.SaveData;
 using UnityEngine;
 using UnityEngine.UI;
@@ -20,7 +21,11 @@ namespace ElnoDex.Tests
             Assert.Equal(CanvasType.TITLE, Current);
             Assert.False(main.activeSelf);
 
-            title.transform.FindChild("AutoSavePanel").GetComponent<AutoSavePanel>().OnClick();
+            // The panel is wired to its own OnClick; the button hook by name must start no second change.
+            var panel = title.transform.FindChild("AutoSavePanel").gameObject;
+            Click(panel);
+            Assert.True(EventSystemManager.GetInstance().isEventSystemEnabled);
+            panel.GetComponent<AutoSavePanel>().OnClick();
             Settle(main);
             Assert.Equal(CanvasType.MAIN, Current);
             Assert.True(main.activeSelf && Part("CanvasSelectStage").activeSelf);
@@ -131,6 +136,8 @@ namespace ElnoDex.Tests
             Click(Switch("RadioBgm", "ToggleOff"));
             Click(Switch("RadioSe", "ToggleOff"));
             RadioButtonMusicScript.GetInstance().ChangeToggle(2);
+            // Every stage's puzzles now play the third of its bgm_ids.
+            Assert.All(Enumerable.Range(1, 16), id => Assert.Equal(StageSpecRepository.GetInstance().Find(id).get.bgm_ids[2], new Stage(id).DetermineBGMNo()));
             Click(Switch("RadioFullScreen", "ToggleOn"));
             Frames(1);
             Assert.True(sources[0].mute && sources[1].mute);
