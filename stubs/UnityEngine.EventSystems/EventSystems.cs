@@ -75,8 +75,6 @@ namespace UnityEngine.EventSystems
 
     public abstract class BaseInputModule : UIBehaviour
     {
-        public abstract void Process();
-
         public virtual void ActivateModule()
         {
         }
@@ -92,8 +90,5 @@ namespace UnityEngine.EventSystems
 
     public class StandaloneInputModule : PointerInputModule
     {
-        public override void Process()
-        {
-        }
     }
 }

@@ -1,7 +1,5 @@
-// Stand-in for Unity's scene manager: one running scene, named by the host; a load is only
-// recorded in loadRequests, since no scene is written.
-using System.Collections.Generic;
-
+// Stand-in for Unity's scene manager: one running scene, "Main"; a load does nothing, since no
+// scene is written.
 namespace UnityEngine.SceneManagement
 {
     public struct Scene
@@ -17,12 +15,9 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        public static string activeSceneName = "Main";
-        public static readonly List<string> loadRequests = new List<string>();
-
         public static Scene GetActiveScene()
         {
-            return new Scene { name = activeSceneName };
+            return new Scene { name = "Main" };
         }
 
         public static void LoadScene(string sceneName)
@@ -32,7 +27,6 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
-            loadRequests.Add(sceneName);
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
@@ -42,7 +36,6 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
-            loadRequests.Add(sceneName);
             return new AsyncOperation();
         }
     }

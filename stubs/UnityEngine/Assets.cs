@@ -83,8 +83,7 @@ namespace UnityEngine
     public enum FilterMode
     {
         Point,
-        Bilinear,
-        Trilinear
+        Bilinear
     }
 
     public class Texture : Object
@@ -179,13 +178,11 @@ namespace UnityEngine
         public Vector2 mainTextureOffset
         {
             get { return Get("_MainTex_ST_offset", Vector2.zero); }
-            set { SetTextureOffset("_MainTex", value); }
         }
 
         public Vector2 mainTextureScale
         {
             get { return Get("_MainTex_ST_scale", Vector2.one); }
-            set { SetTextureScale("_MainTex", value); }
         }
 
         public Color color
@@ -254,7 +251,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public Material[] materials { get; set; }
+        public Material[] materials { get; }
     }
 
     public sealed class CanvasRenderer : Component
@@ -269,14 +266,7 @@ namespace UnityEngine
     public enum TextAnchor
     {
         UpperLeft,
-        UpperCenter,
-        UpperRight,
-        MiddleLeft,
-        MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight
+        MiddleCenter
     }
 
     public enum HorizontalWrapMode
