@@ -25,12 +25,13 @@ namespace UnityEngine
             return !destroyed;
         }
 
+        /// <summary>Only a null reference equals a destroyed object; two references compare by identity.</summary>
         public static bool operator ==(Object a, Object b)
         {
-            bool aNull = (object)a == null || !a.IsAlive();
-            bool bNull = (object)b == null || !b.IsAlive();
-            if (aNull || bNull)
-                return aNull && bNull;
+            if ((object)a == null)
+                return (object)b == null || !b.IsAlive();
+            if ((object)b == null)
+                return !a.IsAlive();
             return ReferenceEquals(a, b);
         }
 
@@ -164,6 +165,11 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
+            if (!owner.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                return null;
+            }
             return EngineLoop.StartCoroutine(this, routine);
         }
 
@@ -293,7 +299,8 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();
-            Collect(this, includeInactive, found);
+            if (includeInactive || activeInHierarchy)
+                Collect(this, includeInactive, found);
             return found.ToArray();
         }
 
