@@ -90,16 +90,21 @@ namespace ElnoDex.Tests
             AssertNoErrors();
         }
 
-        [Fact]
-        public void FinishingAJamRound_ShowsThePictureAndTheScoreDialog_ThenRestarts()
+        /// <summary>A saved round of puzzle 4 with one piece left, held by the player, two into a chain.</summary>
+        private void SaveRoundWithOnePieceLeft(int elapsedSeconds)
         {
-            // A saved round with one piece left, held by the player.
             var last = new PieceGroupCondition { piece_ids = new[] { 9 }, x = 1700, y = 0 };
             File.WriteAllText(Path.Combine(saveFolder, "Puzzle4"), JsonUtility.ToJson(new PuzzleCondition
             {
-                puzzle_spec_id = 4, elapsed_seconds = 10, chain = 2, score = 30, charcterId = 1,
+                puzzle_spec_id = 4, elapsed_seconds = elapsedSeconds, chain = 2, score = 30, charcterId = 1,
                 fixed_piece_ids = Enumerable.Range(1, 8).ToArray(), free_groups = new[] { last }, during_operation_group = last,
             }));
+        }
+
+        [Fact]
+        public void FinishingAJamRound_ShowsThePictureAndTheScoreDialog_ThenRestarts()
+        {
+            SaveRoundWithOnePieceLeft(10);
             Open(CanvasType.PUZZLE_JAM, PuzzleData(1, 4, load: true));
             JamPlace(Input(), Solved);
             RunUntil(() => Showing(CanvasType.CLEAR));
@@ -128,12 +133,7 @@ namespace ElnoDex.Tests
         [Fact]
         public void LastPiecePlacedWithASecondLeft_AddsItsJamPointsOnce_WithoutGameOver()
         {
-            var last = new PieceGroupCondition { piece_ids = new[] { 9 }, x = 1700, y = 0 };
-            File.WriteAllText(Path.Combine(saveFolder, "Puzzle4"), JsonUtility.ToJson(new PuzzleCondition
-            {
-                puzzle_spec_id = 4, elapsed_seconds = 119, chain = 2, score = 30, charcterId = 1,
-                fixed_piece_ids = Enumerable.Range(1, 8).ToArray(), free_groups = new[] { last }, during_operation_group = last,
-            }));
+            SaveRoundWithOnePieceLeft(119);
             Open(CanvasType.PUZZLE_JAM, PuzzleData(1, 4, load: true));
             JamPlace(Input(), Solved);
             RunUntil(() => Showing(CanvasType.CLEAR));
