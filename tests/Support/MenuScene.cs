@@ -131,7 +131,8 @@ namespace ElnoDex.Tests
             return button;
         }
 
-        private static BCToggle Toggle(GameObject parent, string name, BCToggleGroup group)
+        /// <summary>A toggle with the sprites BCToggle rebuilds from their texture names.</summary>
+        internal static BCToggle Toggle(GameObject parent, string name, BCToggleGroup group = null)
         {
             var go = Child(parent, name);
             go.AddComponent<Image>().sprite = Art("btn_opt_0");

@@ -33,8 +33,8 @@ namespace ElnoDex.Tests
                 Buttons(root, "ButtonBack", "ButtonRestart", "ButtonSelectStage");
                 var radio = Child(root, "PauseFullScreenOn");
                 var script = radio.AddComponent<RadioButtonFullScreenScript>();
-                Set(script, "toggleOn", Toggle(radio, "ToggleOn"));
-                Set(script, "toggleOff", Toggle(radio, "ToggleOff"));
+                Set(script, "toggleOn", MenuScene.Toggle(radio, "ToggleOn"));
+                Set(script, "toggleOff", MenuScene.Toggle(radio, "ToggleOff"));
                 root.AddComponent<CanvasPauseScript>();
             });
             Prefab("CanvasClear", root =>
@@ -111,15 +111,6 @@ namespace ElnoDex.Tests
                 Child(parent, name, typeof(Image), typeof(Button));
         }
 
-        /// <summary>A toggle with the sprites BCToggle rebuilds from their texture names.</summary>
-        private static BCToggle Toggle(GameObject parent, string name)
-        {
-            var go = Child(parent, name);
-            go.AddComponent<Image>().sprite = Art("btn_opt_0");
-            var toggle = go.AddComponent<BCToggle>();
-            toggle.spriteState = new SpriteState { highlightedSprite = Art("btn_opt_1"), pressedSprite = Art("btn_opt_2"), disabledSprite = Art("btn_opt_1") };
-            return toggle;
-        }
 
         /// <summary>The initData stage select passes when a piece button starts a puzzle.</summary>
         protected static Dictionary<string, object> PuzzleData(int stageId, int puzzleId, bool load = false)
