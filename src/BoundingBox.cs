@@ -135,11 +135,11 @@ namespace ElnoDex
         /// </summary>
         public bool IsMouseOver()
         {
-            // 中心座標用のベクトル
-            var center = new Vector2(_rectTransform.position.x + _rectTransform.pivot.x * _rectTransform.sizeDelta.x / 2f,
-                                     _rectTransform.position.y + _rectTransform.pivot.y * _rectTransform.sizeDelta.y / 2f);
-            // The mouse point is made relative to the computed center and turned into canvas
-            // direction before the Contains test against the scaled rect.
+            // rect is measured from the pivot, so the pivot's world position is the origin of the
+            // test; with the usual centred pivot that is the box's centre.
+            var center = new Vector2(_rectTransform.position.x, _rectTransform.position.y);
+            // The mouse point is made relative to that origin and turned into canvas direction
+            // before the Contains test against the scaled rect.
             var checkCenter = new Vector2(Input.mousePosition.x, Input.mousePosition.y) - center;
 
             // 座標判定

@@ -355,7 +355,6 @@ namespace ElnoDex
             isDoorMoving = false;
 
             ExecuteChangeCanvas();
-            subelementCanvases[mainType].StartCanvas();
         }
 
         private void PrepareChangeCanvas()

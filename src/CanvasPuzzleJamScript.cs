@@ -208,8 +208,7 @@ namespace ElnoDex
 
         /// <summary>
         /// Builds the shared area objects and registers this canvas as PUZZLE_JAM once per object
-        /// lifetime. The sort button is not looked up here, so _sortButtonImage and _sortButton
-        /// stay unset in this class.
+        /// lifetime.
         /// </summary>
         protected override void Awake()
         {
@@ -222,6 +221,7 @@ namespace ElnoDex
             CanvasManager.GetInstance().Register(CanvasManager.CANVAS_TYPE.PUZZLE_JAM, this);
 
             SetupButton("ButtonSample", ref _sampleButtonImage, ref _sampleButton);
+            SetupButton("ButtonSort", ref _sortButtonImage, ref _sortButton);
             SetupButton("ButtonSetting", ref _settingButtonImage, ref _settingButton);
             SetupButtonImage(_settingButtonImage, _settingButton, "btn_opt");
 
@@ -331,7 +331,7 @@ namespace ElnoDex
 
         Sprite CreateSprite(string textureName, Image image)
         {
-            return Sprite.Create(TextureRepository.GetInstance().GetTexture(textureName) as Texture2D, image.rectTransform.rect, image.rectTransform.pivot);
+            return Sprite.Create(TextureRepository.GetInstance().GetTexture(textureName) as Texture2D, new Rect(0, 0, image.rectTransform.rect.width, image.rectTransform.rect.height), image.rectTransform.pivot);
         }
 
         void RunTimeUpIfNeeded()

@@ -228,9 +228,6 @@ namespace ElnoDex
                 CreateFirstSortEffect();
                 _isFirstSort = false;
             }
-            // Together with the call in SortButtonPressed, a sort notifies SerifManager twice,
-            // while a spread notifies it once.
-            SerifManager.GetInstance().SortButton();
         }
 
         void SetupButton(string objectName, ref Image image, ref Button button)
@@ -274,7 +271,7 @@ namespace ElnoDex
 
         Sprite CreateSprite(string textureName, Image image)
         {
-            return Sprite.Create(TextureRepository.GetInstance().GetTexture(textureName) as Texture2D, image.rectTransform.rect, image.rectTransform.pivot);
+            return Sprite.Create(TextureRepository.GetInstance().GetTexture(textureName) as Texture2D, new Rect(0, 0, image.rectTransform.rect.width, image.rectTransform.rect.height), image.rectTransform.pivot);
         }
 
         void GotoSampleCanvas()

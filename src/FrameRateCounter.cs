@@ -28,7 +28,7 @@ namespace ElnoDex {
             InitText(text);
 
             _frameCount = 0;
-            _prevTime = 0.0f;
+            _prevTime = Time.realtimeSinceStartup;
         }
 
         private void InitText(GameObject text) {

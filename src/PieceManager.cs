@@ -99,6 +99,8 @@ public class PieceManager
         System.Random randomGenerator = new System.Random ();  
 		// Random sort keys give a new order on each call.
 		_freePieceGroups = _freePieceGroups.OrderBy (p=>randomGenerator.Next ()).ToList ();
+		// The steps read the free list, so they are rebuilt on the new one.
+		_stepsToOutsideMap = CreateStepsToOutsideMap( _freePieceGroups );
     }
 
     public void MoveToCorrectPos(){
@@ -174,11 +176,13 @@ public class PieceManager
     public PieceGroup GetRandomFreePieceGroupByOutsideRatio( pieceOutsideRatio ratio ){
         // With 9 steps, step is 3 and ratio 1 picks index 3 to 5. With 4 steps, step is 1 and
         // ratio 2 picks index 2.
-        var step = (int)Mathf.Round( _stepsToOutsideMap.Count() / (float)pieceOutsideRatio.num );
+        // Steps whose groups are all placed or joined are left out.
+        var steps = _stepsToOutsideMap.Where( s => s.Any() ).ToArray();
+        var step = (int)Mathf.Round( steps.Count() / (float)pieceOutsideRatio.num );
         var positionIndex = step * (int)ratio + UnityEngine.Random.Range( 0, step );
         // This keeps the index inside the map when rounding makes the bands overrun.
-        positionIndex = Mathf.Min( positionIndex, _stepsToOutsideMap.Count() - 1 );
-        var targetStep = _stepsToOutsideMap[ positionIndex ];
+        positionIndex = Mathf.Min( positionIndex, steps.Count() - 1 );
+        var targetStep = steps[ positionIndex ];
         return targetStep.ElementAt( UnityEngine.Random.Range( 0, targetStep.Count() ) );
     }
 

@@ -52,9 +52,9 @@ namespace ElnoDex
 		// -- テクスチャ変更 --
 		public void ChangeImage(string textureName){
 			var texture = TextureRepository.GetInstance().GetTexture(textureName);
-			// The sprite is cut with the image rect size, so the texture must be a Texture2D at
-			// least that large.
-			image.sprite = Sprite.Create(texture as Texture2D, image.rectTransform.rect, image.rectTransform.pivot);
+			// The sprite is cut from the texture's origin with the image rect size, so the texture
+			// must be a Texture2D at least that large.
+			image.sprite = Sprite.Create(texture as Texture2D, new Rect(0, 0, image.rectTransform.rect.width, image.rectTransform.rect.height), image.rectTransform.pivot);
 		}
 	}
 }

@@ -139,6 +139,8 @@ namespace ElnoDex
             {
                 return false;
             }
+            // The Wait after this step starts from 0 again.
+            _second = 0f;
             return true;
         }
 

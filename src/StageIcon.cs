@@ -216,8 +216,9 @@ public class StageIcon : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
         PuzzleReleaseEffect particle = PuzzleReleaseEffect.Create(imageBackGround.gameObject);
         // New marks are cleared only after the particle finishes, and only for the ids captured
         // when it started.
+        var newOpenPuzzleIds = currentNewOpenPuzzleIds;
         particle.finishedMethod = () => {
-            currentNewOpenPuzzleIds.ForEach(id => {
+            newOpenPuzzleIds.ForEach(id => {
                 stage.FindPuzzleStatus(id).get
                      .UnsetNewMark();
             });

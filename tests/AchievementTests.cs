@@ -58,6 +58,20 @@ namespace ElnoDex.Tests
         }
 
         [Fact]
+        public void AnAchievementMissingFromThePrerequisiteMasterIsStillListed()
+        {
+            BuildHost();
+            var masters = Enumerable.Range(1, Consts.AchievementCount + 1).Select(id => new Model.Master.Achievement(id, "", ""));
+            AchievementRepository.GetInstance().UpdateMaster(new Model.Master.Achievements(masters.ToList()));
+            Assert.False(AchievementRepository.GetInstance().Find(Consts.AchievementCount + 1).isEmpty);
+            Clear(1);
+            AchievementUtil.UnlockAchievementsIfUnlockable();
+            Assert.Equal(new[] { 1 }, SavedUnlocked());
+            Assert.Equal(Consts.AchievementCount + 1, new AchievementRepository().All().Count);
+            AssertNoErrors();
+        }
+
+        [Fact]
         public void AllClearAchievementWaitsForEveryStage()
         {
             BuildHost();

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using ElnoDex.Dialog;
 using ElnoDex.Model.SaveData;
+using ElnoDex.Repository;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -87,6 +88,31 @@ namespace ElnoDex.Tests
             Assert.Equal("000000", ScoreText());
             Assert.False(Input().operatingGroup.isEmpty);
             Assert.Null(Shown("GameOverDialog"));
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void FromTheThirdRound_SevenDifferentPiecesStartFixed()
+        {
+            GameSettingRepository.GetInstance().Find().PlayJamCount = 2;
+            Open(CanvasType.PUZZLE_JAM, PuzzleData(1, 4));
+            Frames(1);
+            Assert.Equal(7, PieceManager.GetInstance().correctPosPieceGroups.Distinct().Count());
+            Assert.Equal(2, FreeGroups.Count);
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void TheSortButtonSortsAndSpreadsTheFreePieces()
+        {
+            Open(CanvasType.PUZZLE_JAM, PuzzleData(1, 4));
+            var sort = Shown("CanvasPuzzleJam").transform.FindChild("ButtonSort").gameObject;
+            Click(sort);
+            Assert.Equal("btn_shuffle_0", sort.GetComponent<Image>().sprite.texture.name);
+            Click(sort);
+            Assert.Equal("btn_group_0", sort.GetComponent<Image>().sprite.texture.name);
+            // The button's art is cut from the texture's corner, not from around its centred pivot.
+            Assert.Equal(Vector2.zero, sort.GetComponent<Image>().sprite.rect.position);
             AssertNoErrors();
         }
 

@@ -101,6 +101,20 @@ namespace ElnoDex.Tests
         }
 
         [Fact]
+        public void APieceIsUnderTheMouseAcrossItsWholeBoxAndNoFurther()
+        {
+            Open(CanvasType.PUZZLE, PuzzleData(1, 1));
+            var box = FreeGroups[0].boundingBoxes[0];
+            var nearCorner = new Vector3(box.rectTransform.sizeDelta.x, box.rectTransform.sizeDelta.y, 0) * 0.45f;
+            Input.mousePosition = box.rectTransform.position - nearCorner;
+            Assert.True(box.IsMouseOver());
+            Input.mousePosition = box.rectTransform.position + nearCorner;
+            Assert.True(box.IsMouseOver());
+            Input.mousePosition = box.rectTransform.position + nearCorner * 1.2f;
+            Assert.False(box.IsMouseOver());
+        }
+
+        [Fact]
         public void Records_KeepTheBestTimeAndScoreApart_AndEveryClearAddsJamPoints()
         {
             var status = new Stage(1).FindPuzzleStatus(4).get;

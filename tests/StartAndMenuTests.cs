@@ -68,9 +68,12 @@ namespace ElnoDex.Tests
             Assert.False(Part("CanvasGalleryArrows").activeSelf);
             Assert.Equal(new[] { -1200f, -1200f, 1200f, 1200f }, DoorsX());
 
+            // Back on stage select, a puzzle opened meanwhile plays its release effect once.
+            PuzzleOpenStatusRepository.GetInstance().Store(PuzzleOpenStatus.Create(4, true));
             Press("ToggleStageSelect");
             Assert.Equal(new[] { true, false, false, false }, canvases.Select(c => c.activeSelf));
             Assert.Equal(new[] { true, false, false }, tabs.Select(t => t.isOn));
+            Assert.Single(main.GetComponentsInChildren<PuzzleReleaseEffect>());
             AssertNoErrors();
         }
 
@@ -218,6 +221,14 @@ namespace ElnoDex.Tests
             Assert.True(dialog == null);
             Assert.Equal(1f, Time.timeScale);
             Assert.False(EngineLoop.quitRequested);
+
+            // No while it still fades in closes it as well.
+            CanvasManager.GetInstance().QuitApplication();
+            Frames(5);
+            Click(GameObject.Find("YesNoDialog(Clone)/ButtonNo"));
+            Frames(30);
+            Assert.Empty(GameObject.FindGameObjectsWithTag("Dialog"));
+            Assert.Equal(1f, Time.timeScale);
 
             CanvasManager.GetInstance().QuitApplication();
             Frames(30);

@@ -103,6 +103,11 @@ namespace ElnoDex.Dialog
 
         public void FadeInFinishedEvent()
         {
+            // Yes or No pressed during the fade-in has started the fade-out already.
+            if (isButtonPressed)
+            {
+                return;
+            }
             _fadeInFinishedEvent();
         }
 

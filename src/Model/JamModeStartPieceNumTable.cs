@@ -18,9 +18,8 @@ namespace ElnoDex.Model
             // piece count. Example: count 1 returns 7.
             var result = _table.Select((p,i) => new { pieceNum = p, playCount = i })
                 .FirstOrDefault(p => p.playCount > Repository.GameSettingRepository.GetInstance().Find().PlayJamCount);
-            // Once PlayJamCount reaches the last index, the table length is returned instead of a
-            // table value.
-            return result != null ? result.pieceNum : _table.Length;
+            // Once PlayJamCount reaches the last index, the last entry stays in force.
+            return result != null ? result.pieceNum : _table.Last();
         }
     }
 }

@@ -49,6 +49,9 @@ namespace ElnoDex.Repository
             var masterPrerequisite = _masterPrerequisiteRepo.Find(master.id);
             if (masterPrerequisite.isEmpty)
             {
+                // No entry in the prerequisite master: it waits for a stage past the last, which no
+                // clear gives, so it keeps its saved state.
+                masterPrerequisite = Option.some(new AchievementPrerequisite { id = master.id, prerequisites = new[] { Consts.STAGE_MAX + 1 } });
             }
             return new Model.Achievement(master, masterPrerequisite.get, isUnlock);
         }

@@ -79,9 +79,7 @@ namespace ElnoDex.Tests
                 Child(root, "ImageBackGround", typeof(Image));
                 Child(root, "BackBoard", typeof(Image));
                 Child(root, "ImageCharacter", typeof(RawImage));
-                Buttons(root, "ButtonSample", "ButtonSetting");
-                if (name == "CanvasPuzzle")
-                    Buttons(root, "ButtonSort");
+                Buttons(root, "ButtonSample", "ButtonSort", "ButtonSetting");
                 foreach (var script in scripts)
                     root.AddComponent(script);
             });
