@@ -48,7 +48,7 @@ namespace ElnoDex {
 
 		/// <summary>
 		/// While paused at full white, pieces are moved each frame; the fade-out starts only once
-		/// every group reports done.
+		/// no group is still moving.
 		/// </summary>
 		protected override void Run () {
 			if (_stop) {
@@ -75,11 +75,11 @@ namespace ElnoDex {
 		}
 		
 		/// <summary>
-		/// Calls FinishJamModeEffect on every group each frame; All returns true with no groups,
-		/// which ends the pause at once.
+		/// Calls FinishJamModeEffect on every group each frame and returns true while any group is
+		/// still moving; with no groups it returns false, which ends the pause at once.
 		/// </summary>
 		bool MoveToDestination() {
-			return PieceManager.GetInstance().AllGroups().Select(pg => pg.FinishJamModeEffect(_puzzleDestination, _minDelta)).All(b => b);
+			return PieceManager.GetInstance().AllGroups().Select(pg => pg.FinishJamModeEffect(_puzzleDestination, _minDelta)).ToList().Any(b => b);
 		}
 
 		// Private Methods //

@@ -109,6 +109,8 @@ namespace ElnoDex.Tests
             JamPlace(Input(), Solved);
             RunUntil(() => Showing(CanvasType.CLEAR));
 
+            // Every group has reached the picture's place before the white goes.
+            Assert.All(PieceManager.GetInstance().AllGroups(), g => AssertNear(new Vector3(-640, 400, 0), g.transform.localPosition));
             var clear = Shown("CanvasClear");
             Assert.Equal(9, clear.GetComponentsInChildren<Piece>().Length);
             var restart = clear.transform.FindChild("ButtonRestart").gameObject;
