@@ -88,7 +88,7 @@ namespace ElnoDex
 		void OnEnable()
 		{
 			if (_started) {
-				StartCoroutine (StartDisplay ());
+				Display ();
 			}
 		}
 
@@ -149,8 +149,8 @@ namespace ElnoDex
 		}
 
 		/// <summary>
-		/// Returns true once the target size is reached. The size snaps to the target when less
-		/// than one frame's step remains, avoiding overshoot.
+		/// Returns true once the target size is reached. The size snaps to the target when at
+		/// most one frame's step remains, avoiding overshoot.
 		/// </summary>
 		bool Expand()
 		{
@@ -158,7 +158,7 @@ namespace ElnoDex
 			float distance = (_targetScale - new Vector2(_rectTransform.sizeDelta.x, _rectTransform.sizeDelta.y)).magnitude;
 
 			// あと微かで到達する場合、即座に到達
-			if (distance < _minScalarDelta * Time.deltaTime)
+			if (distance <= _minScalarDelta * Time.deltaTime)
 			{
 				_rectTransform.sizeDelta = _targetScale;
 				return true;
@@ -237,7 +237,7 @@ namespace ElnoDex
 			float distance = (_targetPos - new Vector2(transform.localPosition.x, transform.localPosition.y)).magnitude;
 
 			// あと微かで到達する場合、即座に到達
-			if (distance < _minScalarDelta * Time.deltaTime)
+			if (distance <= _minScalarDelta * Time.deltaTime)
 			{
 				transform.localPosition = _targetPos;
 				_rectTransform.sizeDelta = _targetScale;
@@ -250,7 +250,7 @@ namespace ElnoDex
 
 			// 位置ベクトルの生成
 			Vector2 moveDeltaVec = _moveDirection 	  * deltaScalar;
-			transform.Translate(new Vector3(moveDeltaVec.x, moveDeltaVec.y, 0));
+			transform.localPosition += new Vector3(moveDeltaVec.x, moveDeltaVec.y, 0);
 
 			// スケーリングベクトルの生成
 			Vector2 scaleDeltaVec = _scaleDirection 	  * deltaScalar * _scaleScalarContrast;	// 移動の速さ倍した後、比例定数をかけて調整

@@ -149,6 +149,27 @@ namespace ElnoDex.Tests
         }
 
         [Fact]
+        public void ABubbleReEnabledThenLogged_KeepsTheLogSize_AndAMoveInPlaceEnds()
+        {
+            Open(CanvasType.PUZZLE_JAM, PuzzleData(1, 4));
+            var bubble = Shown("CanvasPuzzleJam").GetComponentInChildren<JamSerifDisplay>();
+            var rect = bubble.GetComponent<RectTransform>();
+            bubble.gameObject.SetActive(false);
+            bubble.gameObject.SetActive(true);
+            bubble.ToLog();
+            var log = rect.sizeDelta;
+            // The replayed sequence was stopped too: no regrowth, no finish.
+            Frames(600);
+            Assert.True(bubble != null);
+            Assert.Equal(log, rect.sizeDelta);
+
+            // No distance to go: the size is set at once.
+            bubble.MoveToAndScaleDown(bubble.transform.localPosition, new Vector2(80, 50));
+            Frames(1);
+            Assert.Equal(new Vector2(80, 50), rect.sizeDelta);
+        }
+
+        [Fact]
         public void Chains_CapAtTen_BreakOnlyWhenRunning_AndSecondsLeftGiveTenPoints()
         {
             var jam = new JamPointManager();

@@ -45,6 +45,23 @@ namespace ElnoDex.Tests
         }
 
         [Fact]
+        public void AFullBubbleReEnabled_FinishesAgain_AndAMoveInPlaceEnds()
+        {
+            Open(CanvasType.PUZZLE, PuzzleData(1, 1));
+            var bubble = Shown("CanvasPuzzle").GetComponentInChildren<NormalSerifDisplay>();
+            RunUntil(() => bubble.doesDisplayFinished);
+            bubble.gameObject.SetActive(false);
+            bubble.gameObject.SetActive(true);
+            // It replays from full size, so it has no growing left to do.
+            RunUntil(() => bubble.doesDisplayFinished, 600);
+
+            // No distance to go: the size is set at once.
+            bubble.MoveToAndScaleDown(bubble.transform.localPosition, new Vector2(80, 50));
+            Frames(1);
+            Assert.Equal(new Vector2(80, 50), bubble.GetComponent<RectTransform>().sizeDelta);
+        }
+
+        [Fact]
         public void Snapping_TakesPlaceWithin30Units()
         {
             Open(CanvasType.PUZZLE, PuzzleData(1, 1));
