@@ -51,6 +51,8 @@ namespace ElnoDex
 
         void OnDestroy()
         {
+            // The material is this pop-up's own, made in InitMaterial.
+            Destroy(_image.material);
             _image = null;
         }
 

@@ -14,6 +14,7 @@ namespace ElnoDex {
 		// Member Variables //
 		Character _character;
 		RawImage _image;
+		IEnumerator _smileEffect;
 
 
 		// Private Constructor //
@@ -29,10 +30,12 @@ namespace ElnoDex {
 
 		// Public Methods //
 		public void SmileEffect(MonoBehaviour behaviour) {
-			// StopCoroutine with a new enumerator instance does not stop the running one, so
-			// overlapping calls can restore Normal early.
-			behaviour.StopCoroutine(RunSmileEffect());
-			behaviour.StartCoroutine(RunSmileEffect());
+			// The running smile is stopped, so it cannot restore Normal during the new one.
+			if (_smileEffect != null) {
+				behaviour.StopCoroutine(_smileEffect);
+			}
+			_smileEffect = RunSmileEffect();
+			behaviour.StartCoroutine(_smileEffect);
 		}
 
 		// Private Methods //

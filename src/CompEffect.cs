@@ -26,6 +26,11 @@ namespace ElnoDex {
 			return result;
 		}
 
+		void OnDestroy() {
+			// The material is made for this effect in InitMaterial, so it goes with the effect.
+			Destroy(_image.material);
+		}
+
 		// Private Methods //
 		void Init(PuzzleArea puzzleArea, DidFinishEvent didFinishEvent) {
 			_didFinishEvent = didFinishEvent;
@@ -66,13 +71,12 @@ namespace ElnoDex {
 
 
 		void Update() {
-			_frame += Time.deltaTime;
+			// _frame rises while _sign is 1 and falls after the peak, so the effect fades in and out.
+			_frame += Time.deltaTime * _sign;
 
-			// _frame keeps growing while _sign is -1, so alpha jumps straight to about -1 the
-			// frame after peaking and the effect ends at once.
-			var newColor = new Color(_image.material.color.r, _image.material.color.g, _image.material.color.b, _frame * _sign);
+			var newColor = new Color(_image.material.color.r, _image.material.color.g, _image.material.color.b, _frame);
 			if (newColor.a >= 1.0f) {
-				newColor.a = 1.0f;
+				newColor.a = _frame = 1.0f;
 				_sign *= -1;
 			}
 			_image.material.color = newColor;

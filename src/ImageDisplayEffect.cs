@@ -23,6 +23,11 @@ namespace ElnoDex {
         private float _alpha;
         private bool _isWaiting = false;
 
+        private void OnDestroy() {
+            // The material is this effect's own, made in InitMaterial.
+            Destroy(_image.material);
+        }
+
         private void Init(string textureName, Transform parent, Vector3 localPos) {
             _image = GetComponent<Image>();
             _image.raycastTarget = false;
