@@ -135,6 +135,8 @@ namespace ElnoDex.Tests
             JamPlace(Input(), Solved);
             RunUntil(() => Showing(CanvasType.CLEAR));
 
+            // Every group has reached the picture's place before the white goes.
+            Assert.All(PieceManager.GetInstance().AllGroups(), g => AssertNear(new Vector3(-640, 400, 0), g.transform.localPosition));
             var clear = Shown("CanvasClear");
             Assert.Equal(9, clear.GetComponentsInChildren<Piece>().Length);
             var restart = clear.transform.FindChild("ButtonRestart").gameObject;
@@ -170,6 +172,27 @@ namespace ElnoDex.Tests
             var record = SaveFile<PuzzleRecords>("PuzzleRecords").records.Single();
             Assert.Equal(record.score, SaveFile<UserData>("Settings").jamPoint);
             AssertNoErrors();
+        }
+
+        [Fact]
+        public void ABubbleReEnabledThenLogged_KeepsTheLogSize_AndAMoveInPlaceEnds()
+        {
+            Open(CanvasType.PUZZLE_JAM, PuzzleData(1, 4));
+            var bubble = Shown("CanvasPuzzleJam").GetComponentInChildren<JamSerifDisplay>();
+            var rect = bubble.GetComponent<RectTransform>();
+            bubble.gameObject.SetActive(false);
+            bubble.gameObject.SetActive(true);
+            bubble.ToLog();
+            var log = rect.sizeDelta;
+            // The replayed sequence was stopped too: no regrowth, no finish.
+            Frames(600);
+            Assert.True(bubble != null);
+            Assert.Equal(log, rect.sizeDelta);
+
+            // No distance to go: the size is set at once.
+            bubble.MoveToAndScaleDown(bubble.transform.localPosition, new Vector2(80, 50));
+            Frames(1);
+            Assert.Equal(new Vector2(80, 50), rect.sizeDelta);
         }
 
         [Fact]
