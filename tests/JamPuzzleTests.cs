@@ -10,7 +10,7 @@ using CanvasType = ElnoDex.CanvasManager.CANVAS_TYPE;
 
 namespace ElnoDex.Tests
 {
-    /// <summary>J5 a jam puzzle, its clear screen with the score dialog (J9), and the chain rules.</summary>
+    /// <summary>A jam puzzle, its clear screen with the score dialog, and the chain rules.</summary>
     public class JamPuzzleTests : PuzzleScene
     {
         private static readonly int[] ChainPoints = { 10, 20, 30, 40, 60, 70, 80, 90, 100, 130 };

@@ -8,7 +8,7 @@ using CanvasType = ElnoDex.CanvasManager.CANVAS_TYPE;
 
 namespace ElnoDex.Tests
 {
-    /// <summary>J8 the pause screen and J6 saving a puzzle on leaving and restoring it on loading.</summary>
+    /// <summary>The pause screen, and saving a puzzle on leaving and restoring it on loading.</summary>
     public class PauseAndResumeTests : PuzzleScene
     {
         private static int[] FixedIds()

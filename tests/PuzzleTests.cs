@@ -7,7 +7,7 @@ using CanvasType = ElnoDex.CanvasManager.CANVAS_TYPE;
 
 namespace ElnoDex.Tests
 {
-    /// <summary>J4 a normal puzzle, its clear screen (J9), and the piece and record rules they rest on.</summary>
+    /// <summary>A normal puzzle, its clear screen, and the piece and record rules they rest on.</summary>
     public class PuzzleTests : PuzzleScene
     {
         [Fact]

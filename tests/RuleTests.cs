@@ -13,7 +13,7 @@ using Xunit;
 
 namespace ElnoDex.Tests
 {
-    /// <summary>The rules of the small own types that the jobs rest on.</summary>
+    /// <summary>The rules of the small own types that the game rests on.</summary>
     public class RuleTests : SystemScene
     {
         [Fact]

@@ -1,7 +1,7 @@
 // The example host: does Unity's part for the game's scripts on the stand-in engine. It builds the
 // scene's root objects that the scripts look up by name, runs a bounded number of frames and
-// prints the engine's log. Prefabs and scenes are engine assets that are not written, so a screen
-// whose prefab is missing is reported in the log as Unity would, and the run still ends.
+// prints the engine's log. Prefabs and scenes are engine assets that are not in this repository,
+// so a screen whose prefab is missing is reported in the log as Unity would, and the run still ends.
 using System;
 using ElnoDex;
 using UnityEngine;

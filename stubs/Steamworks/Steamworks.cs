@@ -1,5 +1,5 @@
-// Stand-in for the Steamworks.NET binding of the Steam client (a store and sign-in service that is
-// not rebuilt): opening the store overlay is only recorded in storeRequests.
+// Stand-in for the Steamworks.NET binding of the Steam client (a store and sign-in service that
+// cannot run here): opening the store overlay is only recorded in storeRequests.
 using System.Collections.Generic;
 
 namespace Steamworks

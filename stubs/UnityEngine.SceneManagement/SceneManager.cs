@@ -1,5 +1,5 @@
-// Stand-in for Unity's scene manager: one running scene, "Main"; a load does nothing, since no
-// scene is written.
+// Stand-in for Unity's scene manager: one running scene, "Main"; a load does nothing, since scenes
+// are engine assets that are not in this repository.
 namespace UnityEngine.SceneManagement
 {
     public struct Scene

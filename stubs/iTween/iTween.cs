@@ -1,4 +1,4 @@
-// Replacement for the iTween tweening library (not on any registry): ValueTo and MoveTo with the
+// Replacement for the iTween tweening library: ValueTo and MoveTo with the
 // hashtable keys the game passes. A tween component on the target interpolates over the frames and
 // calls the named onupdate / oncomplete methods on their targets, as iTween's SendMessage does.
 using System.Collections;

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 namespace ElnoDex.Tests
 {
     /// <summary>
-    /// Fixture for the system jobs (sound, screen, cursor, dialogs): art for buttons and toggles,
+    /// Fixture for the system tests (sound, screen, cursor, dialogs): art for buttons and toggles,
     /// the pause canvas with its full-screen switch, and the sound clips, which are engine assets.
     /// </summary>
     public abstract class SystemScene : GameTest
