@@ -166,8 +166,7 @@ namespace ElnoDex
         /// </summary>
         private string CreateNotAvairableDisabledSpriteTextureName(string textureName)
         {
-            var name = textureName.Remove(textureName.Length - 1, 1);
-            return name + DISABLED_IMAGE_NUMBER;
+            return textureName.Remove(textureName.Length - 1, 1) + DISABLED_IMAGE_NUMBER;
         }
 
         /// <summary>
@@ -176,8 +175,7 @@ namespace ElnoDex
         /// </summary>
         private string CreateAvairableDisabledSpriteTextureName(string textureName)
         {
-            var name = textureName.Remove(textureName.Length - 1, 1);
-            return name + SELECTED_IMAGE_NUMBER;
+            return textureName.Remove(textureName.Length - 1, 1) + SELECTED_IMAGE_NUMBER;
         }
 
         protected override void OnDestroy()

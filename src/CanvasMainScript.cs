@@ -183,13 +183,8 @@ namespace ElnoDex
         {
             // The gallery tab is available if at least one stage in the STAGE_MIN..STAGE_MAX range
             // has its gallery unlocked; it is unavailable when none does.
-            return Consts.STAGE_MIN.Step(Consts.STAGE_MAX).Select<int, Stage>((int stageId) =>
-            {
-                return new Stage(stageId);
-            }).Any<Stage>((Stage stage) =>
-            {
-                return stage.IsGalleryAvailable();
-            });
+            return Consts.STAGE_MIN.Step(Consts.STAGE_MAX).Select(stageId => new Stage(stageId))
+                .Any(stage => stage.IsGalleryAvailable());
         }
 
         private void SetGalleryButtonAvailable()
@@ -201,7 +196,7 @@ namespace ElnoDex
         {
             // Only the three tab types have a running subcanvas to finish. QUIT is skipped because
             // the prompt is an overlay.
-            if ((int)MAIN_TYPE.SELECT_STAGE <= (int)mainType && (int)mainType <= (int)MAIN_TYPE.OPTION)
+            if (MAIN_TYPE.SELECT_STAGE <= mainType && mainType <= MAIN_TYPE.OPTION)
             {
                 subelementCanvases[mainType].finishCanvas();
             }
@@ -212,7 +207,7 @@ namespace ElnoDex
 
         private void OptionPressed()
         {
-            if ((int)MAIN_TYPE.SELECT_STAGE <= (int)mainType && (int)mainType <= (int)MAIN_TYPE.OPTION)
+            if (MAIN_TYPE.SELECT_STAGE <= mainType && mainType <= MAIN_TYPE.OPTION)
             {
                 subelementCanvases[mainType].finishCanvas();
             }
@@ -223,7 +218,7 @@ namespace ElnoDex
 
         private void GalleryPressed()
         {
-            if ((int)MAIN_TYPE.SELECT_STAGE <= (int)mainType && (int)mainType <= (int)MAIN_TYPE.OPTION)
+            if (MAIN_TYPE.SELECT_STAGE <= mainType && mainType <= MAIN_TYPE.OPTION)
             {
                 subelementCanvases[mainType].finishCanvas();
             }
@@ -337,10 +332,7 @@ namespace ElnoDex
 
         private void DisableAllSubelementCanvas()
         {
-            var subelementCanvasGameObjects = subelementCanvases.Values.Select<SubelementCanvas, GameObject>((SubelementCanvas canvas) =>
-            {
-                return canvas.gameObject;
-            });
+            var subelementCanvasGameObjects = subelementCanvases.Values.Select(canvas => canvas.gameObject);
 
             foreach (var subelementCanvasGameObject in subelementCanvasGameObjects)
             {
@@ -359,7 +351,7 @@ namespace ElnoDex
 
         private void PrepareChangeCanvas()
         {
-            if ((int)MAIN_TYPE.SELECT_STAGE <= (int)mainType && (int)mainType <= (int)MAIN_TYPE.OPTION)
+            if (MAIN_TYPE.SELECT_STAGE <= mainType && mainType <= MAIN_TYPE.OPTION)
             {
                 ActivateCanvas(subelementCanvases[mainType].gameObject);
             }

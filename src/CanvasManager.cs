@@ -128,8 +128,7 @@ namespace ElnoDex {
                 EventSystemManager.GetInstance().isEventSystemEnabled = true;
                 // Indexes the dictionary directly, so the target must be registered by the time
                 // the effect finishes, for example by its own Start after creation.
-                BaseCanvasScript canvas = dicCanvasScript[next];
-                canvas.StartCanvas(data.initData);
+                dicCanvasScript[next].StartCanvas(data.initData);
             };
         }
 

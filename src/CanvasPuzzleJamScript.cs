@@ -48,10 +48,6 @@ namespace ElnoDex
         bool _isFirstSort = true;
         IInputStateManager _inputStateManager;
 
-        public CanvasPuzzleJamScript()
-        {
-        }
-
         /// <summary>
         /// Called on every switch to this canvas. Without KEY_IS_NEW_GAME, or with it set to false,
         /// the existing puzzle just resumes. Only a true value rebuilds the stage, pieces, timer
@@ -448,8 +444,7 @@ namespace ElnoDex
 
             AchievementUtil.UnlockAchievementsIfUnlockable();
             if (!_alreadyCleared) {
-                var service = new MarkNewOpenPuzzleService();
-                service.Mark(_puzzleStatus);
+                new MarkNewOpenPuzzleService().Mark(_puzzleStatus);
             }
             CreateFinishEffect(scoreDialogStatus);
         }
@@ -492,8 +487,7 @@ namespace ElnoDex
                     // Moves the pieces under the transition effect object, so they stay visible
                     // across the canvas change. This assumes the effect object exists by the time
                     // this callback runs.
-                    GameObject go = GameObject.Find("CanvasChangeEffect");
-                    PieceManager.GetInstance().SetAllPieceGroupsParent(go.transform);
+                    PieceManager.GetInstance().SetAllPieceGroupsParent(GameObject.Find("CanvasChangeEffect").transform);
                 });
             });
         }

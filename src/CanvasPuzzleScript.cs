@@ -34,10 +34,6 @@ namespace ElnoDex
         PuzzleBackBoard _backBoard;
         bool _alreadyCleared;
 
-        public CanvasPuzzleScript()
-        {
-        }
-
         public override void ChangedCanvas(Dictionary<string, object> initData = null)
         {
             if (initData != null && initData.ContainsKey(Consts.KEY_FROM_OPTION)) {
@@ -310,8 +306,7 @@ namespace ElnoDex
             AchievementUtil.UnlockAchievementsIfUnlockable();
 
             if (!_alreadyCleared) {
-                var service = new MarkNewOpenPuzzleService();
-                service.Mark(_puzzleStatus);
+                new MarkNewOpenPuzzleService().Mark(_puzzleStatus);
             }
 
             CreateFinishEffect();
@@ -333,8 +328,7 @@ namespace ElnoDex
 
                     // Moves the pieces under the transition effect object so they stay visible
                     // across the canvas change.
-                    GameObject go = GameObject.Find("CanvasChangeEffect");
-                    PieceManager.GetInstance().SetAllPieceGroupsParent(go.transform);
+                    PieceManager.GetInstance().SetAllPieceGroupsParent(GameObject.Find("CanvasChangeEffect").transform);
                 });
             });
 

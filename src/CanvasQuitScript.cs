@@ -14,11 +14,7 @@ namespace ElnoDex
         public delegate void OnClickQuitNo();
         OnClickQuitNo _onClickQuitNo;
 
-        public CanvasQuitScript()
-        {
-        }
-
-        public CanvasQuitScript.OnClickQuitNo onClickQuitNo
+        public OnClickQuitNo onClickQuitNo
         {
             set
             {

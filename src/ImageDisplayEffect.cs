@@ -45,8 +45,7 @@ namespace ElnoDex {
         private void InitMaterial(Image image, Texture texture) {
             image.material = new Material(Shader.Find("Sprites/Default"));
             image.material.mainTexture = texture;
-            var mat = image.material;
-            mat.color = image.material.color = new Color(image.material.color.r, image.material.color.g, image.material.color.b, 0);
+            image.material.color = new Color(image.material.color.r, image.material.color.g, image.material.color.b, 0);
         }
 
         private void InitTransform(Image image, Transform parent) {
@@ -79,7 +78,6 @@ namespace ElnoDex {
             // On reaching full alpha it clamps to 1, flips direction and starts the hold.
             if (color.a >= 1) {
                 color.a = 1;
-                _image.material.color = new Color(_image.material.color.r, _image.material.color.g, _image.material.color.b, 1);
                 _sign *= -1;
                 _isWaiting = true;
             }

@@ -163,8 +163,7 @@ namespace ElnoDex
 
         public void Incorrect()
         {
-            var result = _jamPointManager.Incorrect();
-            if (result)
+            if (_jamPointManager.Incorrect())
             {
                 // The chain-out effect appears only when Incorrect reports true, but the chain
                 // display is reset to 0 either way.
@@ -186,9 +185,8 @@ namespace ElnoDex
             var findPuzzleRecordOpt = PuzzleRecordRepository.GetInstance().Find(puzzleSpecId);
             // With no saved record the best is compared against 0.
             var recordPoint = findPuzzleRecordOpt.isEmpty ? 0 : findPuzzleRecordOpt.get.score;
-            var scoreDialogStatus = new ScoreDialogStatus((int) timeSecond, scoreByPiece, _currentScore,
+            return new ScoreDialogStatus((int) timeSecond, scoreByPiece, _currentScore,
                 recordPoint, Mathf.Max(_currentScore, recordPoint));
-            return scoreDialogStatus;
         }
 
         public int currentChain

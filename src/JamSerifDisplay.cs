@@ -137,7 +137,6 @@ namespace ElnoDex
 		/// </summary>
 		void PrepareExpand()
 		{
-			float pixelsPerUnit = _text.pixelsPerUnit;
 
 			_targetScale = new Vector2(maxWidth, maxHeight);
 

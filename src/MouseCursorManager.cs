@@ -68,8 +68,7 @@ namespace ElnoDex
             public MouseCursor GetMouseCursor(MouseCursorType type)
             {
                 // The indexer throws if a type was never registered.
-                var mouseCursor = _mouseCursorDictionary[type];
-                return mouseCursor;
+                return _mouseCursorDictionary[type];
             }
         }
         #endregion

@@ -231,8 +231,7 @@ namespace ElnoDex
         /// </summary>
         public void MoveTo(Vector3 worldPos)
         {
-            RectTransform rect = _rectTransform;
-            rect.position += (worldPos - _boundingBoxes[0].rectTransform.position);
+            _rectTransform.position += (worldPos - _boundingBoxes[0].rectTransform.position);
         }
 
         public void MoveToCorrectPos()
@@ -310,9 +309,7 @@ namespace ElnoDex
 
         private static RectTransform GetRectTransformByObjectName(string objectName)
         {
-            GameObject go = GameObject.Find(objectName);
-            RectTransform rect = go.GetComponent<RectTransform>();
-            return rect;
+            return GameObject.Find(objectName).GetComponent<RectTransform>();
         }
 
         private void AddPiece(Piece piece)
@@ -377,8 +374,7 @@ namespace ElnoDex
             // clipped.
             if (CanMove(delta))
             {
-                RectTransform rect = _rectTransform;
-                rect.position += new Vector3(delta.x, delta.y, 0);
+                _rectTransform.position += new Vector3(delta.x, delta.y, 0);
             }
         }
 
@@ -523,8 +519,7 @@ namespace ElnoDex
         /// </summary>
         public void Fix()
         {
-            var pm = PieceManager.GetInstance();
-            pm.CorrectPos(this);
+            PieceManager.GetInstance().CorrectPos(this);
             RenderingOrderManager.GetInstance().CorrectPos(this);
             _rectTransform.localPosition = _correctPos;
             DestroyAllBoundingBoxes();

@@ -24,12 +24,12 @@ namespace ElnoDex
 		}
 
 		public static PuzzleReleaseEffect Create(GameObject target) {
-			var go = GameObject.Instantiate(target) as GameObject;
+			var go = GameObject.Instantiate(target);
 			// Parented two levels up so the copy is not clipped or laid out with the target's
 			// siblings.
 			go.transform.SetParent(target.transform.parent.parent);
 
-			var effect = go.gameObject.AddComponent<PuzzleReleaseEffect>();
+			var effect = go.AddComponent<PuzzleReleaseEffect>();
 			effect.Init(target);
 			return effect;
 		}

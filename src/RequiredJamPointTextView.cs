@@ -6,7 +6,6 @@ public class RequiredJamPointTextView : MonoBehaviour
 	public void UpdateText(int point)
 	{
 		// Throws if the child "JamPointText" or its Text is missing.
-		Text component = ((Component)base.transform.FindChild("JamPointText")).GetComponent<Text>();
-		component.text = point.ToString();
+		transform.FindChild("JamPointText").GetComponent<Text>().text = point.ToString();
 	}
 }

@@ -66,12 +66,8 @@ namespace ElnoDex
         /// </summary>
         public static string GetSceneName(eSceneType sceneType)
         {
-            var sceneName = string.Empty;
-
             // Num or an out-of-range value throws here.
-            sceneName = _sceneNameTable[(int) sceneType];
-
-            return sceneName;
+            return _sceneNameTable[(int) sceneType];
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace ElnoDex {
 /// stage's puzzle statuses, and a lock overlay with the required points while the stage is
 /// unopened.
 /// </summary>
-public class StageIcon : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerUpHandler, IPointerDownHandler, IEventSystemHandler {
+public class StageIcon : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerUpHandler, IPointerDownHandler {
     
 	[SerializeField] Image imageStage;
 	[SerializeField] Image imageBackGround;
@@ -50,7 +50,7 @@ public class StageIcon : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 	/// here.
 	/// </summary>
 	public static StageIcon Create(int stageNo, bool jamPieceButtonIsLeft, RectTransform parentCanvas) {
-		var obj = Instantiate(PrefabRepository.GetInstance().GetPrefab("stageIcon")) as GameObject;
+		var obj = Instantiate(PrefabRepository.GetInstance().GetPrefab("stageIcon"));
 		var icon = obj.GetComponent<StageIcon>();
 		icon.stageNo = stageNo;
 		icon.jamPieceButtonIsLeft = jamPieceButtonIsLeft;
@@ -133,8 +133,7 @@ public class StageIcon : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 	}
 
 	public bool IsInScreen() {
-        bool isInScreen = imageStage.GetComponent<StageIconImage>().IsVisible(_parentCanvas);
-        return isInScreen;
+        return imageStage.GetComponent<StageIconImage>().IsVisible(_parentCanvas);
 	}
 
     void CreateCanNotPlayImageIfNothing() {
@@ -250,7 +249,7 @@ public class StageIcon : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 	}
 
 	GameObject CreateRequiredJamPointView(int requiredJamPoint) {
-		var obj = Instantiate(PrefabRepository.GetInstance().GetPrefab("RequiredIkemenPointView")) as GameObject;
+		var obj = Instantiate(PrefabRepository.GetInstance().GetPrefab("RequiredIkemenPointView"));
 		obj.name = "RequiredIkemenPointView";
 		SetupRequiredJamPoint(obj, requiredJamPoint);
 		SetupRequiredJamPointViewTransform(obj.transform);
@@ -385,8 +384,7 @@ public class StageIcon : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 	/// </summary>
 	void SetClearedButtonImage(Button button) {
 
-        bool isAlreadyCleared = IsClearedSpriteName(button);
-        if (isAlreadyCleared) {
+        if (IsClearedSpriteName(button)) {
             return;
         }
 
@@ -419,8 +417,7 @@ public class StageIcon : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 	}
 
     public bool DoesPieceButtonExist(string name) {
-        var result = buttonPieces.FirstOrDefault(piecebutton => piecebutton.gameObject.name == name);
-        return result != null;
+        return buttonPieces.FirstOrDefault(piecebutton => piecebutton.gameObject.name == name) != null;
     }
 
 	public void StageOpened() {
@@ -470,12 +467,11 @@ public class StageIconImage : MonoBehaviour {
             RectTransformUtility.WorldToScreenPoint(Camera.main, rectTransform.position),
             Camera.main,
             out pos);
-        var inScreen = (
+        return (
             -Consts.screenSize.x / 2f < pos.x
             && pos.x < Consts.screenSize.x / 2f
             && -Consts.screenSize.y / 2f < pos.y
             && pos.y < Consts.screenSize.y / 2f);
-        return inScreen;
     }
 }
 

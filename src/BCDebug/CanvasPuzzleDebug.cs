@@ -5,9 +5,6 @@ using ElnoDex;
 
 namespace BCDebug {
 	class CanvasPuzzleDebug : CanvasPuzzleScript {
-		public CanvasPuzzleDebug() {
-		}
-		
 		/// <summary>
 		/// Starts a fixed puzzle and stage as a new game, without going through the normal flow.
 		/// </summary>

@@ -13,18 +13,7 @@ namespace ElnoDex.Factory
 
         public static ChangeCanvasEffectFactory GetInstance()
         {
-            ChangeCanvasEffectFactory instance;
-            if (_instance != null)
-            {
-                instance = _instance;
-            }
-            else
-            {
-                instance = new ChangeCanvasEffectFactory();
-                _instance = instance;
-            }
-
-            return instance;
+            return _instance ?? (_instance = new ChangeCanvasEffectFactory());
         }
 
 		/// <summary>

@@ -16,8 +16,7 @@ namespace ElnoDex.Factory
 
         private GameObject CreateDialog()
         {
-            GameObject obj = GameObject.Instantiate(PrefabRepository.GetInstance().GetPrefab("GameOverDialog"));
-            return obj;
+            return GameObject.Instantiate(PrefabRepository.GetInstance().GetPrefab("GameOverDialog"));
         }
     }
 }

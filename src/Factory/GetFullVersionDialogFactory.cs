@@ -23,9 +23,7 @@ namespace ElnoDex.Factory
         /// </summary>
         public GetFullVersionDialog Create()
         {
-            GameObject dialog = CreateDialog();
-            GetFullVersionDialog script = dialog.AddComponent<GetFullVersionDialog>();
-            return script;
+            return CreateDialog().AddComponent<GetFullVersionDialog>();
         }
 
         GameObject CreateDialog()

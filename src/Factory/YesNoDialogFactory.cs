@@ -12,8 +12,7 @@ namespace ElnoDex.Factory
     {
         protected GameObject CreateDialog()
         {
-            GameObject obj = GameObject.Instantiate(PrefabRepository.GetInstance().GetPrefab("YesNoDialog"));
-            return obj;
+            return GameObject.Instantiate(PrefabRepository.GetInstance().GetPrefab("YesNoDialog"));
         }
     }
 }

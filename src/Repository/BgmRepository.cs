@@ -35,8 +35,7 @@ namespace ElnoDex.Repository
         public virtual AudioClip GetBgm(string fileName)
         {
             // The cast gives null when the path is missing or the asset is not an AudioClip.
-            var clip = Resources.Load(ResourceManager.GetFilePath(ResourceManager.eFileType.BGM, fileName)) as AudioClip;
-            return clip;
+            return Resources.Load(ResourceManager.GetFilePath(ResourceManager.eFileType.BGM, fileName)) as AudioClip;
         }
 
     }

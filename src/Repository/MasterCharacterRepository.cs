@@ -35,8 +35,7 @@ namespace ElnoDex.Repository
 		/// </summary>
 		public new Character Find(int id)
 		{
-			Character result = _characters.FirstOrDefault(e => e.id == id);
-			return result;
+			return _characters.FirstOrDefault(e => e.id == id);
 		}
 		
 		public List<Character> All()

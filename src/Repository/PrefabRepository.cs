@@ -21,8 +21,7 @@ namespace ElnoDex.Repository
         {
             // Loads from "Prefabs/<name>" under Resources on every call, and gives null when the
             // path is missing or the asset is not a GameObject.
-            GameObject prefab = Resources.Load("Prefabs/" + name) as GameObject;
-            return prefab;
+            return Resources.Load("Prefabs/" + name) as GameObject;
         }
     }
 }

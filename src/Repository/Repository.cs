@@ -61,9 +61,8 @@ namespace ElnoDex.Repository
 		public T Find(int index)
 		{
 			// Asking for an unknown index gives -1 here, so the list access below throws.
-			int indexOf = _indices.IndexOf(index);
-			T result = _datas[indexOf];
-			return result;
+			int position = _indices.IndexOf(index);
+			return _datas[position];
 		}
 
 		public List<T> FindByPropatyValue(string propatyName, int value)
@@ -72,10 +71,7 @@ namespace ElnoDex.Repository
 			// to work.
 			var fieldInfo = typeof(T).GetField(propatyName);
 
-			var resutlt = 
-				_datas.Where(data => (int)fieldInfo.GetValue(data) == value).ToList();
-
-			return resutlt;
+			return _datas.Where(data => (int)fieldInfo.GetValue(data) == value).ToList();
 		}
 	}
 }

@@ -31,11 +31,7 @@ namespace ElnoDex.Repository
         {
             // The enum member's name is the shader name, so renaming a PuzzleShader member changes
             // which shader Shader.Find looks up; null if none matches.
-            string key = puzzleShader.ToString();
-
-            var shader = Shader.Find( key );
-
-            return shader;
+            return Shader.Find( puzzleShader.ToString() );
         }
 
         public void Clear()

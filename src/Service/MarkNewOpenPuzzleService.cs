@@ -22,8 +22,7 @@ namespace ElnoDex.Service
 			// Specs reached through several stages are stored once per occurrence.
 			foreach(var spec in specs)
 			{
-				PuzzleOpenStatus save = PuzzleOpenStatus.Create(spec.id, true);
-				repo.Store(save);
+				repo.Store(PuzzleOpenStatus.Create(spec.id, true));
 			}
 		}
 

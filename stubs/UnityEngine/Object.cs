@@ -70,7 +70,7 @@ namespace UnityEngine
             if (original is Component c)
             {
                 var map = new Dictionary<Object, Object>();
-                var clone = Cloner.Clone(c.gameObject, map);
+                Cloner.Clone(c.gameObject, map);
                 return (T)map[c];
             }
             var copy = original.CloneAsset();

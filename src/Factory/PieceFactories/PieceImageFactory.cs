@@ -91,8 +91,7 @@ namespace ElnoDex.Factory.PieceFactories {
         // シェーダーの設定
         private Material SetupShader(Model.Mask.Piece piece)
         {
-            Material mat = new Material(ShaderRepository.GetInstance().GetShader(PuzzleShader.Piece));
-            return mat;
+            return new Material(ShaderRepository.GetInstance().GetShader(PuzzleShader.Piece));
         }
 	}
 }

@@ -23,8 +23,7 @@ namespace ElnoDex.Factory.PuzzleFactories {
             // connects those same instances.
             RestoreCondition(groups, condition);
             var locationMap = CreatePieceLocationMap(puzzleSpec.maskSpec);
-            var puzzle = CreatePuzzle(mainTexture, locationMap);
-            return puzzle;
+            return CreatePuzzle(mainTexture, locationMap);
         }
 
         private List<PieceGroup> CreatePieceGroups(PuzzleSpec puzzleSpec, Texture texture, PuzzleArea puzzleArea) {

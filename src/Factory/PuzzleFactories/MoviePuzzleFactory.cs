@@ -14,8 +14,7 @@ namespace ElnoDex.Factory.PuzzleFactories {
         }
 
         protected override Texture ProvideMainTexture(string textureName) {
-            var target = MovieTextureRepository.GetInstance().GetTexture(textureName);
-            return target;
+            return MovieTextureRepository.GetInstance().GetTexture(textureName);
         }
 
         /// <summary>

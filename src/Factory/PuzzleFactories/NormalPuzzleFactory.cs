@@ -13,8 +13,7 @@ namespace ElnoDex.Factory.PuzzleFactories {
         }
 
         protected override Texture ProvideMainTexture(string textureName) {
-            var target = TextureRepository.GetInstance().GetTexture(textureName);
-            return target;
+            return TextureRepository.GetInstance().GetTexture(textureName);
         }
 
         /// <summary>

@@ -75,7 +75,7 @@ namespace ElnoDex.Model.Master
             // A null slot also matches, so a gap in the array makes Find return some(null) instead
             // of empty.
             var achievement = achievements.FirstOrDefault(a => (a == null || a.id == achievementId));
-            return achievement != null ? global::Libs.Option.some<Achievement>(achievement) : global::Libs.Option.empty<Achievement>();
+            return achievement != null ? global::Libs.Option.some(achievement) : global::Libs.Option.empty<Achievement>();
         }
 
         public List<Achievement> All()

@@ -55,8 +55,7 @@ namespace ElnoDex.Repository.SaveData
 			// Overwrites any earlier status for the same puzzle, then rewrites the whole file from
 			// every cached entry.
 			_statuses[status.puzzle_id] = status;
-			PuzzleOpenStatuses src = PuzzleOpenStatuses.Create(_statuses.Values);
-			_mapper.Store(this.FileName(), src);
+			_mapper.Store(this.FileName(), PuzzleOpenStatuses.Create(_statuses.Values));
 		}
 
 		/// <summary>

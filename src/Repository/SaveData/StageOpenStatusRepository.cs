@@ -63,8 +63,7 @@ namespace ElnoDex.Repository.SaveData
 		{
 			// Keyed by puzzle_id, the same field Find looks up.
 			_statuses[status.puzzle_id] = status;
-			StageOpenStatuses src = StageOpenStatuses.Create(_statuses.Values);
-			_mapper.Store(this.FileName(), src);
+			_mapper.Store(this.FileName(), StageOpenStatuses.Create(_statuses.Values));
 		}
 
 		/// <summary>
