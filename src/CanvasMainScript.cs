@@ -373,9 +373,9 @@ namespace ElnoDex
             // been pressed would throw.
             _selectedToggle.interactable = false;
 
-            // Guards the dictionary lookup against out-of-range values. QUIT (3) still passes, so
-            // the quit canvas is started too.
-            if ((int)mainType < 0 || 3 < (int)mainType)
+            // Guards the dictionary lookup against out-of-range values. QUIT still passes, so the
+            // quit canvas is started too.
+            if (mainType < MAIN_TYPE.SELECT_STAGE || MAIN_TYPE.QUIT < mainType)
             {
                 return;
             }

@@ -43,7 +43,7 @@ namespace ElnoDex {
         /// </summary>
         public static CanvasManager GetInstance() {
             return _instance ?? (
-                _instance = GameObject.Find ("Script").GetComponent<CanvasManager>()
+                _instance = GameObject.Find (Consts.ScriptAttachmentObjectName).GetComponent<CanvasManager>()
            );
         }
 

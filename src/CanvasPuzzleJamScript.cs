@@ -487,7 +487,7 @@ namespace ElnoDex
                     // Moves the pieces under the transition effect object, so they stay visible
                     // across the canvas change. This assumes the effect object exists by the time
                     // this callback runs.
-                    PieceManager.GetInstance().SetAllPieceGroupsParent(GameObject.Find("CanvasChangeEffect").transform);
+                    PieceManager.GetInstance().SetAllPieceGroupsParent(GameObject.Find(ChangeCanvasEffect.canvasName).transform);
                 });
             });
         }

@@ -328,7 +328,7 @@ namespace ElnoDex
 
                     // Moves the pieces under the transition effect object so they stay visible
                     // across the canvas change.
-                    PieceManager.GetInstance().SetAllPieceGroupsParent(GameObject.Find("CanvasChangeEffect").transform);
+                    PieceManager.GetInstance().SetAllPieceGroupsParent(GameObject.Find(ChangeCanvasEffect.canvasName).transform);
                 });
             });
 

@@ -44,7 +44,7 @@ namespace ElnoDex
 		public void ChangeToggle(int toggleId)
 		{
 			// Ids outside the three tracks are ignored.
-			if (toggleId < 0 || toggleId > 2) return;
+			if (toggleId < TOGGLE_BGM_1 || toggleId > TOGGLE_BGM_3) return;
 
 			// Choosing the track that is already playing does nothing, so it doesn't restart.
 			if (toggles[toggleId].isOn) return;

@@ -27,7 +27,7 @@ namespace ElnoDex
 
         public static ScreenManager GetInstance()
         {
-            return _instance ?? (_instance = GameObject.Find("Script").GetComponent<ScreenManager>());
+            return _instance ?? (_instance = GameObject.Find(Consts.ScriptAttachmentObjectName).GetComponent<ScreenManager>());
         }
 
         void Start()

@@ -44,7 +44,7 @@ namespace ElnoDex
 		public static SerifManager GetInstance()
 		{
 			// Expects a GameObject named "Script" carrying this component.
-			return _instance ?? (_instance = GameObject.Find("Script").GetComponent<SerifManager>());
+			return _instance ?? (_instance = GameObject.Find(Consts.ScriptAttachmentObjectName).GetComponent<SerifManager>());
 		}
 
 		public void SetUp(IInputStateManager inputStateManager, ISerifDisplayManager display, ISerifSelectRogic selectRogic, CharacterImage characterImage, IEnumerable<Serif> serifs)

@@ -31,7 +31,7 @@ namespace ElnoDex
 
         public static SoundManager GetInstance()
         {
-            return _instance ?? (_instance = GameObject.Find("Script").GetComponent<SoundManager>());
+            return _instance ?? (_instance = GameObject.Find(Consts.ScriptAttachmentObjectName).GetComponent<SoundManager>());
         }
 
         void Awake()

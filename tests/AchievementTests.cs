@@ -75,14 +75,14 @@ namespace ElnoDex.Tests
         public void AllClearAchievementWaitsForEveryStage()
         {
             BuildHost();
-            for (int stageId = 1; stageId < Consts.STAGE_MAX; stageId++)
+            for (int stageId = Consts.STAGE_MIN; stageId < Consts.STAGE_MAX; stageId++)
                 Clear(stageId);
             AchievementUtil.UnlockAchievementsIfUnlockable();
             Assert.Equal(Enumerable.Range(1, 15), SavedUnlocked());
 
             Clear(Consts.STAGE_MAX);
             AchievementUtil.UnlockAchievementsIfUnlockable();
-            Assert.Equal(Enumerable.Range(1, 17), SavedUnlocked());
+            Assert.Equal(Enumerable.Range(1, Consts.AchievementCount), SavedUnlocked());
         }
     }
 }

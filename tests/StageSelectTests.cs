@@ -75,7 +75,7 @@ namespace ElnoDex.Tests
             PuzzleOpenStatusRepository.GetInstance().Store(PuzzleOpenStatus.Create(4, true));
             ToMenu();
 
-            Assert.Equal(16, main.GetComponentsInChildren<StageIcon>().Length);
+            Assert.Equal(Consts.STAGE_MAX, main.GetComponentsInChildren<StageIcon>().Length);
             Assert.Equal(new Vector3(1265, 137, 0), Icon(9).transform.localPosition);
             Assert.True(Locked(Icon(10)));
             Assert.Equal("900", Icon(10).transform.FindChild("RequiredIkemenPointView/JamPointText").GetComponent<Text>().text);

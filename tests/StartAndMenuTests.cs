@@ -3,6 +3,7 @@ using System.Linq;
 using ElnoDex.Model.SaveData;
 using ElnoDex.Repository;
 using ElnoDex.Repository.SaveData;
+using ExtentionMethods;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -30,7 +31,7 @@ namespace ElnoDex.Tests
             Assert.Equal(CanvasType.MAIN, Current);
             Assert.True(main.activeSelf && Part("CanvasSelectStage").activeSelf);
             Assert.True(title == null);
-            Assert.Equal(16, Part("CanvasSelectStage/StageIconPanel").GetComponentsInChildren<StageIcon>().Length);
+            Assert.Equal(Consts.STAGE_MAX, Part("CanvasSelectStage/StageIconPanel").GetComponentsInChildren<StageIcon>().Length);
             AssertNoErrors();
         }
 
@@ -140,7 +141,7 @@ namespace ElnoDex.Tests
             Click(Switch("RadioSe", "ToggleOff"));
             RadioButtonMusicScript.GetInstance().ChangeToggle(2);
             // Every stage's puzzles now play the third of its bgm_ids.
-            Assert.All(Enumerable.Range(1, 16), id => Assert.Equal(StageSpecRepository.GetInstance().Find(id).get.bgm_ids[2], new Stage(id).DetermineBGMNo()));
+            Assert.All(Consts.STAGE_MIN.Step(Consts.STAGE_MAX), id => Assert.Equal(StageSpecRepository.GetInstance().Find(id).get.bgm_ids[2], new Stage(id).DetermineBGMNo()));
             Click(Switch("RadioFullScreen", "ToggleOn"));
             Frames(1);
             Assert.True(sources[0].mute && sources[1].mute);

@@ -75,7 +75,7 @@ namespace ElnoDex.Tests
             var main = new GameObject("CanvasMain");
             main.SetActive(false);
             main.transform.localScale = new Vector3(0.01f, 0.01f, 1f);
-            main.AddComponent<CanvasScaler>().referenceResolution = new Vector2(1920, 1080);
+            main.AddComponent<CanvasScaler>().referenceResolution = Consts.screenSize;
             var doors = new[] { "DoorLeftInside", "DoorLeftOutside", "DoorRightInside", "DoorRightOutside" }.Select(n => Child(main, n)).ToArray();
             var tabs = Child(main, "Tabs", typeof(BCToggleGroup));
             Child(main, "ButtonQuit", typeof(Image), typeof(Button));

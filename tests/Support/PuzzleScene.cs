@@ -67,7 +67,7 @@ namespace ElnoDex.Tests
         {
             Prefab(name, root =>
             {
-                root.GetComponent<RectTransform>().sizeDelta = new Vector2(1920, 1080);
+                root.GetComponent<RectTransform>().sizeDelta = Consts.screenSize;
                 var board = Area(root, "ImagePuzzleAreaBackGround", new Vector2(0, 0), new Vector2(384, 384));
                 board.AddComponent<Image>();
                 board.GetComponent<RectTransform>().pivot = Vector2.zero;

@@ -44,7 +44,7 @@ namespace ElnoDex.Repository.Achievement
 
 			// The whole unlocked set is rewritten on every Store.
 			var achievements = new Achievements() {
-				version = 1,
+				version = Achievements.Version,
 				unlocked = _unlockedAchievements.Keys.ToArray()
 			};
 			
