@@ -116,9 +116,9 @@ namespace ElnoDex
         }
         private void LocalizeToggleImage()
         {
-            var image = this.targetGraphic.GetComponentInChildren<Image>().sprite;
+            var sprite = this.targetGraphic.GetComponentInChildren<Image>().sprite;
             this.targetGraphic.GetComponentInChildren<Image>().sprite = 
-                CreateCloneSprite(image);
+                CreateCloneSprite(sprite);
 
             var spriteState = new SpriteState
             {

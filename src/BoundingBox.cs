@@ -102,8 +102,8 @@ namespace ElnoDex
             // space; top and bottom use the same pivot formula as left and right.
             var left = this.transform.localPosition.x - (rectTransform.sizeDelta.x * rectTransform.pivot.x) * this.transform.lossyScale.x + deltaX;
             var right = this.transform.localPosition.x + (rectTransform.sizeDelta.x * (1.0f - rectTransform.pivot.x)) * this.transform.lossyScale.x + deltaX;
-            var top = this.transform.localPosition.y - (rectTransform.sizeDelta.y * rectTransform.pivot.y) * this.transform.lossyScale.y + deltaY;
-            var bottom = this.transform.localPosition.y + (rectTransform.sizeDelta.y * (1.0f - rectTransform.pivot.y)) * this.transform.lossyScale.y + deltaY;
+            var bottom = this.transform.localPosition.y - (rectTransform.sizeDelta.y * rectTransform.pivot.y) * this.transform.lossyScale.y + deltaY;
+            var top = this.transform.localPosition.y + (rectTransform.sizeDelta.y * (1.0f - rectTransform.pivot.y)) * this.transform.lossyScale.y + deltaY;
 
             //オブジェクト描画設定
             var maxValue = 100000f;

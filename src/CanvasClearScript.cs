@@ -81,8 +81,8 @@ namespace ElnoDex
 
         private void CreateScoreDialog()
         {
-            var gotScore = _initData[Consts.KEY_SCORE_DIALOG_STATUS] as ScoreDialogStatus;
-            var dialog = ScoreDialogFactory.GetInstance().Create(gotScore, transform);
+            var status = _initData[Consts.KEY_SCORE_DIALOG_STATUS] as ScoreDialogStatus;
+            var dialog = ScoreDialogFactory.GetInstance().Create(status, transform);
             // Buttons appear only after the dialog's fade finishes, so the player cannot leave
             // mid-effect.
             dialog.effectFinishedEvent = () => SetButtonActive(true);

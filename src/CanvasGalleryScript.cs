@@ -226,10 +226,10 @@ namespace ElnoDex
             textTitle.text = stage.Description();
             UpdateText(stage);
             HideDetail();
-            var logoPath2D = TextureRepository.GetInstance().GetTexture(stage.GalleryLogoImageName()) as Texture2D;
+            var logoTexture = TextureRepository.GetInstance().GetTexture(stage.GalleryLogoImageName()) as Texture2D;
             // A Texture2D is needed; if the logo texture is not one, the cast gives null and
             // Sprite.Create fails.
-            imageLogo.sprite = Sprite.Create(logoPath2D, new Rect(0f, 0f, logoPath2D.width, logoPath2D.height),
+            imageLogo.sprite = Sprite.Create(logoTexture, new Rect(0f, 0f, logoTexture.width, logoTexture.height),
                 Vector2.zero);
         }
 
@@ -307,7 +307,7 @@ namespace ElnoDex
             {
                 statuses.MoveNext();
                 // A missing score shows as five dashes.
-                var scoreText = statuses.Current.Score().map((int sec) => sec.ToString()).getOrElse("-----");
+                var scoreText = statuses.Current.Score().map(score => score.ToString()).getOrElse("-----");
                 kv.Key.text = kv.Value + scoreText;
             }
         }

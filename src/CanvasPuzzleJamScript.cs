@@ -284,9 +284,9 @@ namespace ElnoDex
 
         void SetupButton(string objectName, ref Image image, ref Button button)
         {
-            GameObject gameObject = GameObject.Find(objectName);
-            image = gameObject.GetComponent<Image>();
-            button = gameObject.GetComponent<Button>();
+            GameObject buttonObject = GameObject.Find(objectName);
+            image = buttonObject.GetComponent<Image>();
+            button = buttonObject.GetComponent<Button>();
         }
 
         void SetupButtonImage(Image image, Button button, string fileName)

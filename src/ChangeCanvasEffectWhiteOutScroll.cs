@@ -84,11 +84,11 @@ namespace ElnoDex {
 		Image SetupImage() {
 			var tex = TextureRepository.GetInstance().GetTexture("whiteout");
 
-			float finish_pos_y;
+			float start_pos_y;
             // Centres the 1280-high strip vertically on the screen height.
-            Vector3 pos = new Vector3(0.0f, finish_pos_y = (Consts.screenSize.y - EFFECT_HEIGHT) / 2, 0.0f);
+            Vector3 pos = new Vector3(0.0f, start_pos_y = (Consts.screenSize.y - EFFECT_HEIGHT) / 2, 0.0f);
 
-			_finish_pos_y = finish_pos_y + EFFECT_HEIGHT;
+			_finish_pos_y = start_pos_y + EFFECT_HEIGHT;
 
 
 			Image image = new GameObject().AddComponent<Image>();

@@ -24,15 +24,15 @@ namespace ElnoDex {
         private float _prevTime;
         private Text _text;
 
-        private void Init(GameObject text) {
-            InitText(text);
+        private void Init(GameObject textObject) {
+            InitText(textObject);
 
             _frameCount = 0;
             _prevTime = Time.realtimeSinceStartup;
         }
 
-        private void InitText(GameObject text) {
-            _text = text.AddComponent<Text>();
+        private void InitText(GameObject textObject) {
+            _text = textObject.AddComponent<Text>();
             _text.rectTransform.sizeDelta = new Vector2(400.0f, 400.0f);
             _text.rectTransform.anchorMin = new Vector2(0.5f, 0.5f);
             _text.rectTransform.anchorMax = new Vector2(0.5f, 0.5f);

@@ -56,18 +56,18 @@ namespace ElnoDex {
                 return;
 
             var op = _operatingGroup.get;
-            bool IsPointInMoveableArea = op.IsPointInMoveableArea(Input.mousePosition);
+            bool isInMoveableArea = op.IsPointInMoveableArea(Input.mousePosition);
             // Tracks entering and leaving the movable area; on re-entry the group snaps to the
             // mouse only if it can move there.
-            if (_isOperating == IsPointInMoveableArea) {
+            if (_isOperating == isInMoveableArea) {
                 if (_isOperating) {
                     DragPiece(new Vector2(delta.x, delta.y));
                 }
             } else {
-                if (IsPointInMoveableArea) {
+                if (isInMoveableArea) {
                     _isOperating = op.MoveToMousePosIfMovable();
                 } else {
-                    _isOperating = IsPointInMoveableArea; 
+                    _isOperating = isInMoveableArea; 
                 }
             }
         }

@@ -98,20 +98,20 @@ namespace ElnoDex
                 return;
             }
             // 持つことができるピースid
-            var participates =
+            var holdableIds =
                 PieceManager.GetInstance().freePieceGroups.SelectMany(pg => pg.pieces).Select(p => p.Id);
 
             // 正解済みのピースがリンクしているピースid
-            var collects =
+            var linkedToCorrectIds =
                 PieceManager.GetInstance()
                     .correctPosPieceGroups.SelectMany(pg => pg.pieces)
                     .SelectMany(p => p.spec.links)
                     .Distinct();
             // 参加でき且つ、正解済みのピースがリンクしているピースid
-            var selectorId = participates.Intersect(collects);
+            var candidateIds = holdableIds.Intersect(linkedToCorrectIds);
 
             // 持ちたいピースを選択する
-            var selectedId = selectorId.Sample();
+            var selectedId = candidateIds.Sample();
             _inputStateManager.SetHold(
                 PieceManager.GetInstance()
                     .freePieceGroups.FirstOrDefault(pg => pg.pieces.Any(p => p.Id == selectedId)));

@@ -213,8 +213,8 @@ namespace ElnoDex
             {
                 return;
             }
-            var puzzleArea = IsEdge() ? _edgePiecePos : _notEdgePiecePos;
-            SortEffect.Create(puzzleArea, this);
+            var destination = IsEdge() ? _edgePiecePos : _notEdgePiecePos;
+            SortEffect.Create(destination, this);
         }
 
         public void Spread()
@@ -420,19 +420,19 @@ namespace ElnoDex
         public bool FinishJamModeEffect(Vector2 destination,float moveDelta)
         {
             Vector2 delta = destination -new Vector2(transform.localPosition.x, transform.localPosition.y) ;
-            float speed = delta.magnitude;
+            float distance = delta.magnitude;
             // Lands exactly on the destination once the remaining distance is under one step, so
             // it never overshoots.
-            if(speed < moveDelta * Time.deltaTime)
+            if(distance < moveDelta * Time.deltaTime)
             {
                 transform.localPosition = new Vector3(destination.x, destination.y, 0);
                 return false;
             }
             else
             {
-                float resultSpeed = Mathf.Max((speed * 0.9999f),moveDelta)  * Time.deltaTime;
-                Vector2 distance = delta.normalized * resultSpeed;
-                transform.Translate(new Vector3(distance.x, distance.y, 0));
+                float stepLength = Mathf.Max((distance * 0.9999f),moveDelta)  * Time.deltaTime;
+                Vector2 step = delta.normalized * stepLength;
+                transform.Translate(new Vector3(step.x, step.y, 0));
                 return true;
             }
         }
@@ -579,8 +579,8 @@ namespace ElnoDex
         public void MoveToNaturalMovablePos(Vector2 expectedPos)
         {
             Vector2 centerPos;
-            Rect groupCompoundedRect = CreateFixPosAndScaleRect(PuzzleAreaManager.GetInstance().puzzleArea.moveableArea);
-            centerPos = groupCompoundedRect.center;
+            Rect puzzleAreaRect = CreateFixPosAndScaleRect(PuzzleAreaManager.GetInstance().puzzleArea.moveableArea);
+            centerPos = puzzleAreaRect.center;
             Vector2 centerToExpectedPos = expectedPos - centerPos;
             Vector2 sign = GetSignForCulculateMoveToNaturalMovablePos(expectedPos, centerPos);
             float scale = GetScaleForCulculateMoveToNaturalMovablePos(sign, centerPos, centerToExpectedPos);

@@ -36,10 +36,10 @@ public class PieceManager
 
     IEnumerable < PieceGroup > [] _stepsToOutsideMap; 
 
-	public void Register( List<PieceGroup> pieceGroup )
+	public void Register( List<PieceGroup> pieceGroups )
 	{
 		// The caller's list is kept as is, not copied, and the ring map is rebuilt from it.
-		_freePieceGroups = pieceGroup;
+		_freePieceGroups = pieceGroups;
         _stepsToOutsideMap = CreateStepsToOutsideMap( _freePieceGroups );
 	}
 

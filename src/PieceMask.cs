@@ -36,14 +36,14 @@ namespace ElnoDex {
 				return;
 			}
 
-			var kv2 = _maskValues.FirstOrDefault(kv => kv.Value == 0);
+			var freeSlot = _maskValues.FirstOrDefault(kv => kv.Value == 0);
 			// All five slots are taken; further pieces are dropped without error.
-			if (kv2.Key == null) {
+			if (freeSlot.Key == null) {
 				return;
 			}
 
-			_maskValues[kv2.Key] = id;
-			_material.SetInt(kv2.Key, id);
+			_maskValues[freeSlot.Key] = id;
+			_material.SetInt(freeSlot.Key, id);
 		}
 	}
 }

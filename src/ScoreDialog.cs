@@ -65,10 +65,10 @@ namespace ElnoDex
         {
             // SetParent alone keeps the world position, so the local position is saved and
             // restored around it.
-            var tmp = transform.localPosition;
+            var localPosition = transform.localPosition;
             transform.SetParent(parent);
             transform.localScale = Vector3.one;
-            transform.localPosition = tmp;
+            transform.localPosition = localPosition;
         }
         /// <summary>
         /// A wait always comes first, and other steps are added only when needed. If there is no

@@ -402,9 +402,9 @@ public class StageIcon : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
         if (bcButton != null) { bcButton.CaptureOriginSprite(); }
 	}
 
-    bool IsClearedSpriteName(Button Button) {
+    bool IsClearedSpriteName(Button button) {
 		// Any sprite name ending in "c" counts as cleared, whatever the name means otherwise.
-		string spriteName = Button.gameObject.GetComponent<Image>().sprite.name;
+		string spriteName = button.gameObject.GetComponent<Image>().sprite.name;
         return spriteName.EndsWith("c");
     }
 

@@ -15,7 +15,7 @@ namespace ElnoDex.Tests
     {
         private static readonly int[] ChainPoints = { 10, 20, 30, 40, 60, 70, 80, 90, 100, 130 };
 
-        private static IInputStateManager Input()
+        private static IInputStateManager JamInput()
         {
             return Shown("CanvasPuzzleJam").GetComponent<JamModeInputStateManager>();
         }
@@ -41,18 +41,18 @@ namespace ElnoDex.Tests
             // Some pieces start fixed, and the piece handed over lies next to one of them.
             var fixedIds = PieceManager.GetInstance().correctPosPieceGroups.SelectMany(g => g.ContainingPieceIds).ToList();
             Assert.NotEmpty(fixedIds);
-            Assert.Contains(Input().operatingGroup.get.pieces[0].spec.links, id => fixedIds.Contains(id));
+            Assert.Contains(JamInput().operatingGroup.get.pieces[0].spec.links, id => fixedIds.Contains(id));
             var toPlace = FreeGroups.Count;
 
-            JamPlace(Input(), Solved);
+            JamPlace(JamInput(), Solved);
             Assert.Equal("000010", ScoreText());
             Assert.Equal("1", ChainText());
-            JamPlace(Input(), Solved + new Vector3(100, 0, 0));
+            JamPlace(JamInput(), Solved + new Vector3(100, 0, 0));
             Assert.Equal("000010", ScoreText());
             Assert.Equal("0", ChainText());
 
             while (FreeGroups.Count > 0)
-                JamPlace(Input(), Solved);
+                JamPlace(JamInput(), Solved);
             RunUntil(() => Showing(CanvasType.CLEAR));
 
             // A new chain for the rest, then 10 points a second left.
@@ -70,7 +70,7 @@ namespace ElnoDex.Tests
         {
             Open(CanvasType.PUZZLE_JAM, PuzzleData(1, 4));
             Frames(1);
-            JamPlace(Input(), Solved);
+            JamPlace(JamInput(), Solved);
             RunUntil(() => Shown("GameOverDialog") != null, 130 * 60);
             var dialog = Shown("GameOverDialog");
             var restart = dialog.transform.FindChild("ButtonSet/ButtonRestart").gameObject;
@@ -86,7 +86,7 @@ namespace ElnoDex.Tests
             Settle();
             Frames(1);
             Assert.Equal("000000", ScoreText());
-            Assert.False(Input().operatingGroup.isEmpty);
+            Assert.False(JamInput().operatingGroup.isEmpty);
             Assert.Null(Shown("GameOverDialog"));
             AssertNoErrors();
         }
@@ -132,7 +132,7 @@ namespace ElnoDex.Tests
         {
             SaveRoundWithOnePieceLeft(10);
             Open(CanvasType.PUZZLE_JAM, PuzzleData(1, 4, load: true));
-            JamPlace(Input(), Solved);
+            JamPlace(JamInput(), Solved);
             RunUntil(() => Showing(CanvasType.CLEAR));
 
             // Every group has reached the picture's place before the white goes.
@@ -163,7 +163,7 @@ namespace ElnoDex.Tests
         {
             SaveRoundWithOnePieceLeft(119);
             Open(CanvasType.PUZZLE_JAM, PuzzleData(1, 4, load: true));
-            JamPlace(Input(), Solved);
+            JamPlace(JamInput(), Solved);
             RunUntil(() => Showing(CanvasType.CLEAR));
             // The clear effect outlasts the second that was left.
             Frames(180);
@@ -183,11 +183,11 @@ namespace ElnoDex.Tests
             bubble.gameObject.SetActive(false);
             bubble.gameObject.SetActive(true);
             bubble.ToLog();
-            var log = rect.sizeDelta;
+            var logSize = rect.sizeDelta;
             // The replayed sequence was stopped too: no regrowth, no finish.
             Frames(600);
             Assert.True(bubble != null);
-            Assert.Equal(log, rect.sizeDelta);
+            Assert.Equal(logSize, rect.sizeDelta);
 
             // No distance to go: the size is set at once.
             bubble.MoveToAndScaleDown(bubble.transform.localPosition, new Vector2(80, 50));

@@ -120,7 +120,7 @@ namespace ElnoDex.Tests
         }
 
         /// <summary>The digits the clock shows, e.g. "0100" for 01 00.</summary>
-        private static string Shown(GameObject parent)
+        private static string ClockDigits(GameObject parent)
         {
             return string.Concat(parent.transform.FindChild("TimeDisplay").Cast<Transform>()
                 .Select(d => d.GetComponent<Image>().sprite.texture.name.Last()));
@@ -135,7 +135,7 @@ namespace ElnoDex.Tests
             clock.SwitchStrategy(false, canvas.transform, Vector3.zero, 0, 58f);
             clock.StartCount();
             Frames(125);
-            Assert.Equal("0100", Shown(canvas));
+            Assert.Equal("0100", ClockDigits(canvas));
             clock.StopCount();
             var stopped = clock.elapsedSecond;
             Frames(60);
@@ -145,15 +145,15 @@ namespace ElnoDex.Tests
             clock.Init();
             clock.SwitchStrategy(true, canvas.transform, Vector3.zero, 3, 0f);
             Frames(1);
-            Assert.Equal("0003", Shown(canvas));
+            Assert.Equal("0003", ClockDigits(canvas));
             clock.StartCount();
             Frames(65);
-            Assert.Equal("0002", Shown(canvas));
+            Assert.Equal("0002", ClockDigits(canvas));
             Assert.False(clock.isTimeUp);
             Frames(200);
             Assert.True(clock.isTimeUp);
             Assert.Equal((3f, 0f), (clock.elapsedSecond, clock.remainingSecond));
-            Assert.Equal("0000", Shown(canvas));
+            Assert.Equal("0000", ClockDigits(canvas));
             AssertNoErrors();
         }
 

@@ -43,7 +43,7 @@ namespace ElnoDex.Tests
             return icon.transform.FindChild("ImageCanNotPlay") != null || icon.transform.FindChild("RequiredIkemenPointView") != null;
         }
 
-        private static GameObject Piece(StageIcon icon, string button)
+        private static GameObject IconButton(StageIcon icon, string button)
         {
             return icon.transform.FindChild(button).gameObject;
         }
@@ -94,13 +94,13 @@ namespace ElnoDex.Tests
             ChangePage();
             var icon = Icon(1);
             OpenPieces(icon);
-            Assert.Equal(new[] { true, true, true, true, false }, new[] { "ButtonPiece1", "ButtonPiece2", "ButtonPiece3", "ButtonJam", "ButtonJamPiece1" }.Select(b => Piece(icon, b).activeSelf));
-            Assert.Equal(new[] { "btn_piece_0c", "btn_piece_0" }, new[] { "ButtonPiece1", "ButtonPiece2" }.Select(b => Piece(icon, b).GetComponent<Image>().sprite.name));
+            Assert.Equal(new[] { true, true, true, true, false }, new[] { "ButtonPiece1", "ButtonPiece2", "ButtonPiece3", "ButtonJam", "ButtonJamPiece1" }.Select(b => IconButton(icon, b).activeSelf));
+            Assert.Equal(new[] { "btn_piece_0c", "btn_piece_0" }, new[] { "ButtonPiece1", "ButtonPiece2" }.Select(b => IconButton(icon, b).GetComponent<Image>().sprite.name));
             icon.OnClick(-1);
-            Assert.Equal(new[] { true, false, false }, new[] { "ButtonJamPiece1", "ButtonJamPiece2", "ButtonJamPiece3" }.Select(b => Piece(icon, b).activeSelf));
+            Assert.Equal(new[] { true, false, false }, new[] { "ButtonJamPiece1", "ButtonJamPiece2", "ButtonJamPiece3" }.Select(b => IconButton(icon, b).activeSelf));
             // A locked stage shows no buttons.
             OpenPieces(Icon(10));
-            Assert.False(Piece(Icon(10), "ButtonPiece1").activeSelf);
+            Assert.False(IconButton(Icon(10), "ButtonPiece1").activeSelf);
 
             icon.OnClick(3);
             Settle();

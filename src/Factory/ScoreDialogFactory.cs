@@ -23,11 +23,10 @@ namespace ElnoDex.Factory
         public ScoreDialog Create(ScoreDialogStatus status, Transform parent)
         {
             // The object is created without a parent, and Init receives the parent afterwards.
-            // Despite its name, prefab holds the new instance, not the template.
-            var prefab = Object.Instantiate(PrefabRepository.GetInstance().GetPrefab("ScoreDialog")).GetComponent<ScoreDialog>();
+            var dialog = Object.Instantiate(PrefabRepository.GetInstance().GetPrefab("ScoreDialog")).GetComponent<ScoreDialog>();
 
-            prefab.Init(status, parent);
-            return prefab;
+            dialog.Init(status, parent);
+            return dialog;
         }
     }
 }

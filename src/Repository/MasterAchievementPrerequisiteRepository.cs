@@ -22,9 +22,9 @@ namespace ElnoDex.Repository
 			return new List<AchievementPrerequisite>();
 		}
 
-		private List<AchievementPrerequisite> ToList(AchievementPrerequisite[] achievements)
+		private List<AchievementPrerequisite> ToList(AchievementPrerequisite[] prerequisites)
 		{
-			return achievements.ToList();
+			return prerequisites.ToList();
 		}
 
 		protected override string JsonFileName(int id)

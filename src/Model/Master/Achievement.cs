@@ -44,8 +44,8 @@ namespace ElnoDex.Model.Master
         /// </summary>
         public global::Libs.Option<AchievementPrerequisite> Find(int achievementId)
         {
-            var prerequisites = achievementPrerequisites.FirstOrDefault(a => a.id == achievementId);
-            return prerequisites != null ? global::Libs.Option.some(prerequisites) : global::Libs.Option.empty<AchievementPrerequisite>();
+            var prerequisite = achievementPrerequisites.FirstOrDefault(a => a.id == achievementId);
+            return prerequisite != null ? global::Libs.Option.some(prerequisite) : global::Libs.Option.empty<AchievementPrerequisite>();
         }
     }
 

@@ -16,11 +16,11 @@ namespace ElnoDex.Model.SaveData
         /// </summary>
         public static PuzzleRecord Create(int puzzleSpecId, int clearTime, int score)
         {
-            var status = new PuzzleRecord();
-            status.puzzle_spec_id = puzzleSpecId;
-            status.clear_seconds = clearTime;
-            status.score = score;
-            return status;
+            var record = new PuzzleRecord();
+            record.puzzle_spec_id = puzzleSpecId;
+            record.clear_seconds = clearTime;
+            record.score = score;
+            return record;
         }
     }
 

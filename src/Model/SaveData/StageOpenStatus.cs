@@ -13,10 +13,10 @@ namespace ElnoDex.Model.SaveData
         /// <summary>
         /// Factory, since the serialized class has only public fields.
         /// </summary>
-        public static StageOpenStatus Create(int puzzleId, bool isAlreadyOpened)
+        public static StageOpenStatus Create(int stageId, bool isAlreadyOpened)
         {
             var status = new StageOpenStatus();
-            status.puzzle_id = puzzleId;
+            status.puzzle_id = stageId;
             status.is_already_opened = isAlreadyOpened;
             return status;
         }
