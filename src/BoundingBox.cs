@@ -1,4 +1,4 @@
-using ExtentionMethods;
+using ExtensionMethods;
 using Libs;
 using System.Collections.Generic;
 using UnityEngine;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-using ExtentionMethods;
+using ExtensionMethods;
 
 namespace ElnoDex
 {

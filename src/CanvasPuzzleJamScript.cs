@@ -117,7 +117,7 @@ namespace ElnoDex
 
             // _character is set by InjectPuzzleStatus above, so this call depends on that earlier
             // ordering.
-            SerifManager.GetInstance().SetUp(GetInputStateManager(), GetComponent<ISerifDisplayManager>(), new JamSerifSelectRogic(), _characterImage, _character.GetSerifs());
+            SerifManager.GetInstance().SetUp(GetInputStateManager(), GetComponent<ISerifDisplayManager>(), new JamSerifSelectLogic(), _characterImage, _character.GetSerifs());
             SerifManager.GetInstance().GameStart();
 
             // true selects the jam-mode sound-effect player; the relaxed screen passes false.

@@ -81,7 +81,7 @@ namespace ElnoDex
 
             SetupButtonImage(_sampleButtonImage, _sampleButton, "btn_sample" + _stageId.ToString());
 
-            SerifManager.GetInstance().SetUp(GetInputStateManager(), GetComponent<ISerifDisplayManager>(), new NormalSerifSelectRogic(), _characterImage, _character.GetSerifs());
+            SerifManager.GetInstance().SetUp(GetInputStateManager(), GetComponent<ISerifDisplayManager>(), new NormalSerifSelectLogic(), _characterImage, _character.GetSerifs());
             SerifManager.GetInstance().GameStart();
 
             // false selects the relaxed-mode sound-effect player.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using ExtentionMethods;
+using ExtensionMethods;
 using UnityEngine;
 
 namespace ElnoDex

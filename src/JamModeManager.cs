@@ -1,5 +1,5 @@
 using System.Linq;
-using ExtentionMethods;
+using ExtensionMethods;
 using ElnoDex.Model;
 using ElnoDex.Model.SaveData;
 using ElnoDex.Repository.SaveData;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ExtentionMethods;
+using ExtensionMethods;
 using ElnoDex.Repository;
 
 namespace ElnoDex

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using ElnoDex.Libs;
 using ElnoDex.Service;
-using ExtentionMethods;
+using ExtensionMethods;
 
 namespace ElnoDex
 {

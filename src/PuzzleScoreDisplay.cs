@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using ElnoDex.Repository;
-using ExtentionMethods;
+using ExtensionMethods;
 
 namespace ElnoDex {
 	[RequireComponent(typeof(Text))]

@@ -1,5 +1,5 @@
 using ElnoDex.Repository;
-using ExtentionMethods;
+using ExtensionMethods;
 using UnityEngine;
 
 namespace ElnoDex

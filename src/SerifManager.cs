@@ -5,7 +5,7 @@ using ElnoDex.Model;
 using System.Linq;
 using Libs;
 using ElnoDex.Repository;
-using ExtentionMethods;
+using ExtensionMethods;
 
 
 #pragma warning disable CS0108
@@ -33,7 +33,7 @@ namespace ElnoDex
 		float _idlingSecond;
 		int _incorrectCount;
 		ISerifDisplayManager _display;
-		ISerifSelectRogic _selectRogic;
+		ISerifSelectLogic _selectLogic;
 		CharacterImage _characterImage;
 
 
@@ -47,14 +47,14 @@ namespace ElnoDex
 			return _instance ?? (_instance = GameObject.Find(Consts.ScriptAttachmentObjectName).GetComponent<SerifManager>());
 		}
 
-		public void SetUp(IInputStateManager inputStateManager, ISerifDisplayManager display, ISerifSelectRogic selectRogic, CharacterImage characterImage, IEnumerable<Serif> serifs)
+		public void SetUp(IInputStateManager inputStateManager, ISerifDisplayManager display, ISerifSelectLogic selectLogic, CharacterImage characterImage, IEnumerable<Serif> serifs)
 		{
 			// Reset clears the previous display before it is replaced.
 			Reset();
 
 			_inputStateManager = inputStateManager;
 			_display           = display;
-			_selectRogic       = selectRogic;
+			_selectLogic       = selectLogic;
 			_characterImage    = characterImage;
 			_serifs            = Option.some(serifs);
 
@@ -104,7 +104,7 @@ namespace ElnoDex
 			if(RunGameClearIfMeetCondition())
 				return;
 
-			GetSerif(_selectRogic.Correct())
+			GetSerif(_selectLogic.Correct())
 				.forEach(s => _display.Display(s));
 		}
 

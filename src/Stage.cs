@@ -3,7 +3,7 @@ using System.Linq;
 using ElnoDex.Model;
 using ElnoDex.Repository;
 using ElnoDex.Repository.SaveData;
-using ExtentionMethods;
+using ExtensionMethods;
 using Libs;
 
 namespace ElnoDex

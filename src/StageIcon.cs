@@ -10,7 +10,7 @@ using ElnoDex.Repository.SaveData;
 using ElnoDex.Model.SaveData;
 using ColorMomoConsts = ElnoDex.Consts;
 using Libs;
-using ExtentionMethods;
+using ExtensionMethods;
 
 namespace ElnoDex {
 

@@ -5,7 +5,7 @@ using System.Linq;
 using ElnoDex.Libs;
 using ElnoDex.Model;
 using ElnoDex.Model.SaveData;
-using ExtentionMethods;
+using ExtensionMethods;
 using Libs;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,7 +3,7 @@ using System.Linq;
 using ElnoDex.Model.SaveData;
 using ElnoDex.Repository;
 using ElnoDex.Repository.SaveData;
-using ExtentionMethods;
+using ExtensionMethods;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;

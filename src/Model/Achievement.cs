@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using ExtentionMethods;
+using ExtensionMethods;
 
 namespace ElnoDex.Model
 {

@@ -14,13 +14,13 @@ namespace ElnoDex.Repository
     public class AchievementRepository
     {
         private static AchievementRepository _instance;
-        private readonly UserAchievementRepostiroy _userRepo;
+        private readonly UserAchievementRepository _userRepo;
         private readonly MasterAchievementRepository _masterRepo;
         private readonly MasterAchievementPrerequisiteRepository _masterPrerequisiteRepo;
         public AchievementRepository()
         {
             _masterRepo = new MasterAchievementRepository();
-            _userRepo = new UserAchievementRepostiroy();
+            _userRepo = new UserAchievementRepository();
             _masterPrerequisiteRepo = new MasterAchievementPrerequisiteRepository();
         }
 

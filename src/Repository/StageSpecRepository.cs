@@ -3,7 +3,7 @@ using System.Linq;
 using ElnoDex.Model;
 using UnityEngine;
 
-using ExtentionMethods;
+using ExtensionMethods;
 
 namespace ElnoDex.Repository
 {

@@ -3,7 +3,7 @@ using ElnoDex.Model;
 
 namespace ElnoDex
 {
-	public class JamSerifSelectRogic : ISerifSelectRogic
+	public class JamSerifSelectLogic : ISerifSelectLogic
 	{
 		public Serif.ConditionType Correct()
 		{

@@ -4,7 +4,7 @@ using ElnoDex.Model;
 namespace ElnoDex
 {
 
-	public class NormalSerifSelectRogic : ISerifSelectRogic
+	public class NormalSerifSelectLogic : ISerifSelectLogic
 	{
 		public Serif.ConditionType Correct()
 		{

@@ -4,9 +4,9 @@ using System.Linq;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
-namespace ExtentionMethods
+namespace ExtensionMethods
 {
-    public static class Extentions
+    public static class Extensions
     {
         /// <summary>
         /// Runs f with 0 .. count-1; a count of 0 or less runs nothing.

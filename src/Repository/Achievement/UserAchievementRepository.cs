@@ -5,7 +5,7 @@ using Libs;
 
 namespace ElnoDex.Repository.Achievement
 {
-	public class UserAchievementRepostiroy
+	public class UserAchievementRepository
 	{
 		readonly string _fileName;
 		readonly JsonMapper<Achievements> _mapper;
@@ -14,7 +14,7 @@ namespace ElnoDex.Repository.Achievement
 		/// </summary>
 		readonly Dictionary<int, bool> _unlockedAchievements;
 
-		public UserAchievementRepostiroy()
+		public UserAchievementRepository()
 		{
 			_fileName = UnityEngine.Application.persistentDataPath + "/Achievements";
 			_mapper = new JsonMapper<Achievements>();

@@ -5,7 +5,7 @@ namespace ElnoDex
     /// <summary>
     /// Decides which answer condition counts as correct.
     /// </summary>
-    public interface ISerifSelectRogic
+    public interface ISerifSelectLogic
     {
         // 正解はどれか返却する
         Serif.ConditionType Correct();
