@@ -88,12 +88,12 @@ namespace ElnoDex
             return sprite;
         }
 
-        private void ApplyHilightedSprite(Sprite hilighted)
+        private void ApplyHighlightedSprite(Sprite highlighted)
         {
             var spriteState = new SpriteState();
             spriteState.disabledSprite = this.spriteState.disabledSprite;
             spriteState.pressedSprite = this.spriteState.pressedSprite;
-            spriteState.highlightedSprite = hilighted;
+            spriteState.highlightedSprite = highlighted;
 
 
             this.spriteState = spriteState;
@@ -105,10 +105,10 @@ namespace ElnoDex
         /// </summary>
         public override void OnPointerEnter(PointerEventData eventData)
         {
-            if (!EventSystemManager.GetInstance().isCustomInputModuleIsActive)
+            if (!EventSystemManager.GetInstance().isCustomInputModuleActive)
                 return;
 
-            ApplyHilightedSprite(_originHighlighted);
+            ApplyHighlightedSprite(_originHighlighted);
             base.OnPointerEnter(eventData);
 
             if (!interactable)
@@ -120,13 +120,13 @@ namespace ElnoDex
 
         public override void OnPointerExit(PointerEventData eventData)
         {
-            if (!EventSystemManager.GetInstance().isCustomInputModuleIsActive ||
+            if (!EventSystemManager.GetInstance().isCustomInputModuleActive ||
                 !EventSystemManager.GetInstance().isEventSystemEnabled)
                 return;
             
             // Putting the normal artwork in the highlighted slot makes a button that is still
             // selected look normal once the pointer leaves.
-            ApplyHilightedSprite(_originNormal);
+            ApplyHighlightedSprite(_originNormal);
             base.OnPointerExit(eventData);
 
             if (!interactable)

@@ -25,7 +25,7 @@ namespace ElnoDex
 
         private Option<Action> _onValueChangedTrue = Option.empty<Action>();
 
-        private bool _isAvairable = true;
+        private bool _isAvailable = true;
 
         private bool _isOnValueChangedEnabled;
 
@@ -38,18 +38,18 @@ namespace ElnoDex
             {
                 interactable = value;
 
-                if (interactable == _isAvairable)
+                if (interactable == _isAvailable)
                     return;
 
-                _isAvairable = interactable;
+                _isAvailable = interactable;
 
                 if (!interactable)
                 {
-                    SetNotAvairableSpriteIfPossible();
+                    SetNotAvailableSpriteIfPossible();
                 }
                 else
                 {
-                    SetAvairableSpriteIfPossible();
+                    SetAvailableSpriteIfPossible();
                 }
             }
         }
@@ -57,10 +57,10 @@ namespace ElnoDex
         /// <summary>
         /// If the variant texture is missing, the sprite stays as it is.
         /// </summary>
-        private void SetNotAvairableSpriteIfPossible()
+        private void SetNotAvailableSpriteIfPossible()
         {
             var textureName =
-                            CreateNotAvairableDisabledSpriteTextureName(this.spriteState.disabledSprite.texture.name);
+                            CreateNotAvailableDisabledSpriteTextureName(this.spriteState.disabledSprite.texture.name);
 
             var sprite = CreateSprite(textureName, textureName);
             if (sprite == null)
@@ -69,10 +69,10 @@ namespace ElnoDex
             SetDisabledSprite(sprite);
         }
 
-        private void SetAvairableSpriteIfPossible()
+        private void SetAvailableSpriteIfPossible()
         {
             var textureName =
-                            CreateAvairableDisabledSpriteTextureName(this.spriteState.disabledSprite.texture.name);
+                            CreateAvailableDisabledSpriteTextureName(this.spriteState.disabledSprite.texture.name);
 
             var sprite = CreateSprite(textureName, textureName);
             if (sprite == null)
@@ -164,7 +164,7 @@ namespace ElnoDex
         /// <summary>
         /// For example, "tab_1" becomes "tab_3". An empty name throws.
         /// </summary>
-        private string CreateNotAvairableDisabledSpriteTextureName(string textureName)
+        private string CreateNotAvailableDisabledSpriteTextureName(string textureName)
         {
             return textureName.Remove(textureName.Length - 1, 1) + DISABLED_IMAGE_NUMBER;
         }
@@ -173,7 +173,7 @@ namespace ElnoDex
         /// For example, "tab_3" becomes "tab_1", which restores the selected artwork for the on,
         /// non-interactable state.
         /// </summary>
-        private string CreateAvairableDisabledSpriteTextureName(string textureName)
+        private string CreateAvailableDisabledSpriteTextureName(string textureName)
         {
             return textureName.Remove(textureName.Length - 1, 1) + SELECTED_IMAGE_NUMBER;
         }
@@ -305,7 +305,7 @@ namespace ElnoDex
                     if (_parentGroup == null)
                         return;
 
-                    _parentGroup.NortifyPressed(this);
+                    _parentGroup.NotifyPressed(this);
                 }
                 );
         }
@@ -315,7 +315,7 @@ namespace ElnoDex
         /// </summary>
         public void SetNormalState()
         {
-            if (!_isAvairable)
+            if (!_isAvailable)
                 return;
 
             isOn = false;
@@ -325,7 +325,7 @@ namespace ElnoDex
 
         public void UpdateToggleState(bool isOn)
         {
-            if(!_isAvairable)
+            if(!_isAvailable)
                 return;
 
             // Silences the action for this change made in code. If onValueChangedTrue was ever

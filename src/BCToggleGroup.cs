@@ -16,7 +16,7 @@ namespace ElnoDex
             _toggles.Add(toggle);
         }
 
-        public void NortifyPressed(BCToggle pressed)
+        public void NotifyPressed(BCToggle pressed)
         {
             foreach (var toggle in _toggles)
             {

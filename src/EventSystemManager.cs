@@ -43,7 +43,7 @@ namespace ElnoDex
             }
         }
         
-        public bool isCustomInputModuleIsActive
+        public bool isCustomInputModuleActive
         {
             get { return this._inputModule.isActive; }
         }

@@ -10,10 +10,10 @@ namespace ElnoDex
         void Decision();
 
         // パズルのピースエリアに掴んだ時
-        void GrapInPieceArea();
+        void GrabInPieceArea();
 
         // パズルエリアに掴んだ時
-        void GrapInPuzzleArea();
+        void GrabInPuzzleArea();
 
         // パズルのピースエリアで離した時
         void ReleaseInPieceArea();

@@ -48,7 +48,7 @@ namespace ElnoDex {
             if (current != GetMouseOverPieceGroup())
                 return;
 
-            GrapPiece(current);
+            GrabPiece(current);
         }
 
         private void MouseMove(Vector3 delta) {
@@ -85,11 +85,11 @@ namespace ElnoDex {
                         .FirstOrDefault();
         }
 
-        private void GrapPiece(PieceGroup current) {
+        private void GrabPiece(PieceGroup current) {
             if (current == null)
                 return;
 
-            current.Grap(Input.mousePosition);
+            current.Grab(Input.mousePosition);
 
             _operatingGroup = global::Libs.Option.some(current);
         }
@@ -133,7 +133,7 @@ namespace ElnoDex {
             } else {
                 current.MoveToNaturalMovablePos(Input.mousePosition);
             }
-            GrapPiece(current);
+            GrabPiece(current);
         }
 
         public global::Libs.Option<PieceGroup> operatingGroup {

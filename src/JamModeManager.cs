@@ -75,7 +75,7 @@ namespace ElnoDex
             _scoreDisplay.UpdateDisplay(0);
             _inputStateManager.Init();
             // Runs after the score and chain reset. The pieces fixed here become the solved
-            // neighbours that SetGrapPiece needs.
+            // neighbours that SetGrabPiece needs.
             SetFirstPiece();
         }
 
@@ -90,7 +90,7 @@ namespace ElnoDex
             });
         }
 
-        private void SetGrapPiece()
+        private void SetGrabPiece()
         {
             // With no free groups left there is nothing to hand over.
             if (PieceManager.GetInstance().freePieceGroups.Count <= 0)
@@ -123,7 +123,7 @@ namespace ElnoDex
             // a hold is set.
             if (_inputStateManager.operatingGroup.isEmpty)
             {
-                SetGrapPiece();
+                SetGrabPiece();
             }
         }
 

@@ -28,7 +28,7 @@ namespace ElnoDex
         public ChainPoint Correct()
         {
             _currentChain = Mathf.Min(_currentChain + 1, maxChain);
-            return new ChainPoint(_currentChain, _table.culcurateChainPoint(_currentChain));
+            return new ChainPoint(_currentChain, _table.calculateChainPoint(_currentChain));
         }
 
         /// <summary>

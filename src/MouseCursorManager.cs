@@ -219,7 +219,7 @@ namespace ElnoDex
             }
         }
 
-        public static void GrapPiece()
+        public static void GrabPiece()
         {
             SetMouseCursor(MouseCursorType.grappingPiece);
         }

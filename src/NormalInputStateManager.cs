@@ -37,7 +37,7 @@ namespace ElnoDex {
             _mouseButtonDownPieceGroup = GetMouseOverPieceGroup();
 
             if (_mouseButtonDownPieceGroup != null)
-                GrapPiece(_mouseButtonDownPieceGroup);
+                GrabPiece(_mouseButtonDownPieceGroup);
         }
 
         private void MouseButtonUp() {
@@ -76,11 +76,11 @@ namespace ElnoDex {
                         .FirstOrDefault();
         }
 
-        private void GrapPiece(PieceGroup current) {
+        private void GrabPiece(PieceGroup current) {
             if (current == null)
                 return;
 
-            current.Grap(Input.mousePosition);
+            current.Grab(Input.mousePosition);
 
             _operatingGroup = global::Libs.Option.some(current);
         }
@@ -110,7 +110,7 @@ namespace ElnoDex {
         /// </summary>
         public void SetHold(PieceGroup current) {
             current.MoveToMousePos();
-            GrapPiece(current);
+            GrabPiece(current);
         }
 
         public global::Libs.Option<PieceGroup> operatingGroup {

@@ -131,7 +131,7 @@ namespace ElnoDex
             {
                 // An index at or past the child count puts each box after every piece, so boxes
                 // render on top.
-                AdjustBoudingBoxRenderingOrder(box);
+                AdjustBoundingBoxRenderingOrder(box);
             });
             pieceGroup.RemoveAllPieces();
             pieceGroup.RemoveAllBoundingBoxes();
@@ -349,15 +349,15 @@ namespace ElnoDex
             );
         }
 
-        private void AdjustBoudingBoxRenderingOrder(BoundingBox box) {
+        private void AdjustBoundingBoxRenderingOrder(BoundingBox box) {
             box.transform.SetSiblingIndex(_pieces.Count + _boundingBoxes.Count);
         }
 
-        public void Grap(Vector2 position)
+        public void Grab(Vector2 position)
         {
             RenderingOrderManager.GetInstance().Tapped(this);
-            MouseCursorManager.GrapPiece();
-            PlayGrapSe(position);
+            MouseCursorManager.GrabPiece();
+            PlayGrabSe(position);
         }
 
         public void Dragging(Vector2 position, Vector2 delta)
@@ -402,14 +402,14 @@ namespace ElnoDex
             MouseCursorManager.ReleasePiece();
         }
 
-        private void PlayGrapSe(Vector2 pos)
+        private void PlayGrabSe(Vector2 pos)
         {
             if (IsInTargetArea(PieceAreaManager.GetInstance().pieceArea.moveableArea, pos))
             {
-                EventSePlayer.currentSePlayer.GrapInPieceArea();
+                EventSePlayer.currentSePlayer.GrabInPieceArea();
                 return;
             }
-            EventSePlayer.currentSePlayer.GrapInPuzzleArea();
+            EventSePlayer.currentSePlayer.GrabInPuzzleArea();
         }
 
         /// <summary>
@@ -582,19 +582,19 @@ namespace ElnoDex
             Rect puzzleAreaRect = CreateFixPosAndScaleRect(PuzzleAreaManager.GetInstance().puzzleArea.moveableArea);
             centerPos = puzzleAreaRect.center;
             Vector2 centerToExpectedPos = expectedPos - centerPos;
-            Vector2 sign = GetSignForCulculateMoveToNaturalMovablePos(expectedPos, centerPos);
-            float scale = GetScaleForCulculateMoveToNaturalMovablePos(sign, centerPos, centerToExpectedPos);
+            Vector2 sign = GetSignForCalculateMoveToNaturalMovablePos(expectedPos, centerPos);
+            float scale = GetScaleForCalculateMoveToNaturalMovablePos(sign, centerPos, centerToExpectedPos);
             Vector2 pos = GetNaturalMovablePos(sign, scale, centerPos, centerToExpectedPos);
             MoveTo(pos);
         }
 
-        private Vector2 GetSignForCulculateMoveToNaturalMovablePos(Vector2 expectedPos, Vector2 centerPos)
+        private Vector2 GetSignForCalculateMoveToNaturalMovablePos(Vector2 expectedPos, Vector2 centerPos)
         {
             Vector2 centerToExpectedPos = expectedPos - centerPos;
             return new Vector2(Mathf.Sign(centerToExpectedPos.x), Mathf.Sign(centerToExpectedPos.y));
         }
 
-        private float GetScaleForCulculateMoveToNaturalMovablePos(Vector2 sign, Vector2 centerPos, Vector2 centerToExpectedPos)
+        private float GetScaleForCalculateMoveToNaturalMovablePos(Vector2 sign, Vector2 centerPos, Vector2 centerToExpectedPos)
         {
             Rect areaRect = GetMovableAreaRect();
             float movableXLimit = sign.x == 1.0f ? areaRect.xMax : areaRect.xMin;

@@ -94,7 +94,7 @@ public class PieceManager
 
 	}
     
-	public void SuffleFreePieceOrder()
+	public void ShuffleFreePieceOrder()
     {   
         System.Random randomGenerator = new System.Random ();  
 		// Random sort keys give a new order on each call.

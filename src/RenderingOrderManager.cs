@@ -46,7 +46,7 @@ namespace ElnoDex
         {
             // The shuffle must run before the loop below. Every free group gets the same value, so
             // their relative stacking comes only from the order in which these calls run.
-            PieceManager.GetInstance().SuffleFreePieceOrder();
+            PieceManager.GetInstance().ShuffleFreePieceOrder();
             // For example, with 5 correctly placed groups every free group is given 18 + 5 = 23.
             PieceManager.GetInstance().freePieceGroups.ForEach(obj =>
                 obj.SetRenderingOrder(uiObjNum + PieceManager.GetInstance().correctPosPieceGroups.Count));

@@ -47,10 +47,10 @@ namespace ElnoDex
         {
             SoundManager.GetInstance().PlaySe(SoundManager.SE_TYPE.DECISION);
         }
-        public void GrapInPieceArea()
+        public void GrabInPieceArea()
         {
         }
-        public void GrapInPuzzleArea()
+        public void GrabInPuzzleArea()
         {
         }
         public void ReleaseInPieceArea()
@@ -118,11 +118,11 @@ namespace ElnoDex
         {
             SoundManager.GetInstance().PlaySe(SoundManager.SE_TYPE.DECISION);
         }
-        public void GrapInPieceArea()
+        public void GrabInPieceArea()
         {
             SoundManager.GetInstance().PlaySe(SoundManager.SE_TYPE.PIECE_AREA_CATCH_RELEASE);
         }
-        public void GrapInPuzzleArea()
+        public void GrabInPuzzleArea()
         {
             SoundManager.GetInstance().PlaySe(SoundManager.SE_TYPE.PIECE_AREA_CATCH_RELEASE);
         }

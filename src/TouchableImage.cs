@@ -23,7 +23,7 @@ namespace ElnoDex
         {
             // Enter is ignored entirely unless the custom input module is active, so no hover
             // sound or cursor change happens otherwise.
-            if (!EventSystemManager.GetInstance().isCustomInputModuleIsActive) {
+            if (!EventSystemManager.GetInstance().isCustomInputModuleActive) {
                 return;
             }
 

@@ -68,13 +68,13 @@ namespace ElnoDex.Tests
 
             Click(button.gameObject);
             Assert.Equal("decision", se.lastOneShot.name);
-            EventSePlayer.currentSePlayer.GrapInPieceArea();
+            EventSePlayer.currentSePlayer.GrabInPieceArea();
             Assert.Equal("piece_area_catch_release", se.lastOneShot.name);
             EventSePlayer.SwitchSePlayer(true);
             EventSePlayer.currentSePlayer.Correct();
             Assert.Equal("jam_correct", se.lastOneShot.name);
             // Jam mode is silent on grabbing.
-            EventSePlayer.currentSePlayer.GrapInPieceArea();
+            EventSePlayer.currentSePlayer.GrabInPieceArea();
             Assert.Equal("jam_correct", se.lastOneShot.name);
 
             // The last piece of a round fades the music out over a second.

@@ -13,7 +13,7 @@ namespace ElnoDex.Libs
         public static void UnlockAchievementsIfUnlockable()
         {
             var repo = AchievementRepository.GetInstance();
-            var clearedStageIds = new GetStageClearConditionService().GetCleardStageIds().ToList();
+            var clearedStageIds = new GetStageClearConditionService().GetClearedStageIds().ToList();
             var unlocked = repo.All()
                 .Where(a => !a.IsUnlocked() && a.CanUnlock(clearedStageIds))
                 .ToList();

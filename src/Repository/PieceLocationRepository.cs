@@ -43,7 +43,7 @@ namespace ElnoDex.Repository
             return _pieceLocations.pieceLocations.FirstOrDefault(p => p.Includes(normalized));
         }
 
-        private int CulcNumber(int total, int separateNum, int pos)
+        private int CalcNumber(int total, int separateNum, int pos)
         {
             var no = total/separateNum;
             for (var i = 0; i < separateNum; i++)

@@ -65,11 +65,11 @@ namespace ElnoDex.Repository
 			return _datas[position];
 		}
 
-		public List<T> FindByPropatyValue(string propatyName, int value)
+		public List<T> FindByPropertyValue(string propertyName, int value)
 		{
 			// This looks up a public field, not a property, and it must hold an int for the cast
 			// to work.
-			var fieldInfo = typeof(T).GetField(propatyName);
+			var fieldInfo = typeof(T).GetField(propertyName);
 
 			return _datas.Where(data => (int)fieldInfo.GetValue(data) == value).ToList();
 		}

@@ -12,7 +12,7 @@ namespace ElnoDex.Service
 	/// </summary>
 	public class GetStageClearConditionService
 	{
-		public IEnumerable<int> GetCleardStageIds () 
+		public IEnumerable<int> GetClearedStageIds () 
 		{
 			PuzzleRecordRepository puzzleRecordRepo = PuzzleRecordRepository.GetInstance ();
 			StageSpecRepository stageSpecRepo = StageSpecRepository.GetInstance ();

@@ -15,7 +15,7 @@ namespace ElnoDex.Model.Master
         /// <summary>
         /// chainNum must be 1 to maxChain. Example: chain 3 gives 10 + 20 = 30.
         /// </summary>
-        public int culcurateChainPoint(int chainNum)
+        public int calculateChainPoint(int chainNum)
         {
             return basePoint + _pointTable[chainNum - 1];
         }
