@@ -31,7 +31,7 @@ namespace ElnoDex {
 		// 解禁状態か
 		public bool IsPlayable() {
 			PuzzleRecordRepository repo = RecordRepository();
-			// A puzzle with no unlock keys is always playable; otherwise each listed stage must
+			// A puzzle with no unlock keys is always playable; otherwise each listed puzzle must
 			// already have a record.
 			return _spec.unlock_key_stage_ids.All(puzzleSpecId => repo.Exists(puzzleSpecId));
 		}
